@@ -1,0 +1,98 @@
+// Stand-in for the Unity engine: the one small class through which the host program (example/ and the tests) plays
+// the part of the Unity player: registers scenes and assets, starts the program, steps frames, injects input.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+	public static class Host
+	{
+		/// <summary>One frame of unscaled time.</summary>
+		public const float FrameTime = 1f / 60f;
+		public static readonly List<string> Log = new List<string>();
+		public static readonly List<string> Urls = new List<string>();
+		/// <summary>Readings of the device plug-ins that AndroidJavaObject answers, by method name.</summary>
+		public static readonly Dictionary<string, object> Device = new Dictionary<string, object>();
+		/// <summary>Prints the log as it grows.</summary>
+		public static bool Echo;
+
+		public static string DataPath
+		{
+			get { return Application.persistentDataPath; }
+			set { Application.persistentDataPath = value; PlayerPrefs.Reload(); }
+		}
+		public static SystemLanguage Language { set { Application.systemLanguage = value; } }
+
+		public static void Scene(string name, Action build) { Engine.builders[name] = build; }
+		public static void Asset(string path, Object asset) { Engine.assets[path] = asset; }
+		/// <summary>A prefab root for Resources.Load or a scene field: its scripts never run; parent children to it before adding their components.</summary>
+		public static GameObject Prefab(string path)
+		{
+			var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1)) { isAsset = true };
+			Engine.assets[path] = go;
+			return go;
+		}
+
+		/// <summary>Runs the RuntimeInitializeOnLoadMethod hooks of the given assemblies around the load of the first scene.</summary>
+		public static void Start(string firstScene, params Assembly[] assemblies)
+		{
+			var hooks = assemblies.SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Select(m => new { m, a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() }).Where(h => h.a != null).ToList();
+			foreach (var h in hooks.Where(h => h.a.loadType == RuntimeInitializeLoadType.BeforeSceneLoad)) h.m.Invoke(null, null);
+			Engine.sceneQueue.Insert(0, new KeyValuePair<string, SceneManagement.LoadSceneMode>(firstScene, SceneManagement.LoadSceneMode.Single));
+			Engine.LoadQueuedScenes();
+			foreach (var h in hooks.Where(h => h.a.loadType == RuntimeInitializeLoadType.AfterSceneLoad)) h.m.Invoke(null, null);
+		}
+
+		public static void Step(int frames = 1)
+		{
+			for (int i = 0; i < frames; i++) Engine.Frame(FrameTime);
+		}
+		/// <summary>Steps frames until the given unscaled seconds have passed.</summary>
+		public static void Wait(float seconds) { Step((int)Math.Ceiling(seconds / FrameTime - 0.001f)); }
+
+		public static void Press(string button) { Input.buttonsDown.Add(button); }
+		public static void Axis(string name, float value) { Input.axes[name] = value; }
+		public static void MouseDown(Vector3 position)
+		{
+			Input.mousePosition = position;
+			Input.mouseDown[0] = true;
+		}
+		public static void MouseUp(Vector3 position)
+		{
+			Input.mousePosition = position;
+			Input.mouseUp[0] = true;
+		}
+
+		/// <summary>A tap on the named active object: its Button and its pointer-click handlers. False when no such object is active.</summary>
+		public static bool Tap(string name)
+		{
+			GameObject go = GameObject.Find(name);
+			if (go == null) return false;
+			try
+			{
+				go.GetComponent<Button>()?.Tap();
+				foreach (IPointerClickHandler h in go.GetComponents<IPointerClickHandler>())
+				{
+					if ((h as Behaviour)?.isActiveAndEnabled != false) h.OnPointerClick(new PointerEventData(EventSystem.current));
+				}
+			}
+			catch (Exception e) { Debug.LogException(e); }
+			return true;
+		}
+
+		/// <summary>Clears every object, scene, asset, input and the clock, as between two runs.</summary>
+		public static void Reset()
+		{
+			Engine.Clear();
+			Log.Clear();
+			Urls.Clear();
+			Device.Clear();
+			PlayerPrefs.Reload();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: Texture, which keeps its size only.
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine: UnityEngine.UI.Text, measured with a fixed size per character.
+using System.Linq;
+
+namespace UnityEngine.UI
+{
+    public class Text : Graphic
+    {
+        public string text { get; set; } = "";
+        public int fontSize { get; set; } = 14;
+
+        /// <summary>Half the font size per character of the longest line.</summary>
+        public float preferredWidth
+        {
+            get { return text.Split('\n').Max(line => line.Length) * fontSize * 0.5f; }
+        }
+
+        /// <summary>1.2 times the font size per line.</summary>
+        public float preferredHeight
+        {
+            get { return text.Split('\n').Length * fontSize * 1.2f; }
+        }
+    }
+}
