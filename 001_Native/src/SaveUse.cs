@@ -17,7 +17,7 @@ public class SaveUse : MonoBehaviour {
   }
 
   // セーブデータ
-  void pushSaveUse () {
+  public void pushSaveUse () {
     // While an error or notice message is showing, the button press only dismisses it instead of
     // saving again.
     if (FlagManager.Instance.itemErrorMode) {
@@ -26,15 +26,30 @@ public class SaveUse : MonoBehaviour {
       sNo = FlagManager.Instance.nowSelect[1];
       // The save counter is global, not per slot, and goes up on every successful save.
       CacheData.Entity.saveCounter++;
+      SaveData.SetInt("SAVE_COUNTER", CacheData.Entity.saveCounter);
+      sDate = writeSlot(sNo);
+      // Nothing is committed until Save is called, so it must come after every Set call.
+      SaveData.Save();
+      Debug.Log(FlagManager.Instance.nowSelect[1] + "番にセーブ！" + sDate);
+      saveDisplayUpdate(FlagManager.Instance.nowSelect[1]);
+      AudioManager.Instance.PlaySE("se47", 1);
+      errorMes("<color=#ff7777ff>「ノート" + FlagManager.Instance.nowSelect[1] + "」</color> に ほぞんしたよ !\n\nゲームは いちにち 1じかん !\nあとは おそとで あそぼうね !");
+    }
+  }
+
+  /// <summary>
+  /// Writes the game state into slot sNo with the current date, which it returns. FlagManager's
+  /// autosave uses it for slot 11.
+  /// </summary>
+  public static string writeSlot (int sNo) {
       // Zero-padded fields give a fixed-width stamp, for example 2024/03/07  09:05:02, matching
       // the placeholder shown for empty slots.
-      sDate = System.DateTime.Now.Year.ToString("0000") + "/";
+      string sDate = System.DateTime.Now.Year.ToString("0000") + "/";
       sDate += System.DateTime.Now.Month.ToString("00") + "/";
       sDate += System.DateTime.Now.Day.ToString("00") + "  ";
       sDate += System.DateTime.Now.Hour.ToString("00") + ":";
       sDate += System.DateTime.Now.Minute.ToString("00") + ":";
       sDate += System.DateTime.Now.Second.ToString("00");
-      SaveData.SetInt("SAVE_COUNTER", CacheData.Entity.saveCounter);
       SaveData.SetString("SAVE_DATE_" + sNo, sDate);
       SaveData.SetString("NOW_MAP_NAME_" + sNo, CacheData.Entity.nowMapName);
       SaveData.SetInt("NOW_MAP_NO_" + sNo, CacheData.Entity.nowMapNo);
@@ -93,13 +108,7 @@ public class SaveUse : MonoBehaviour {
         SaveData.SetInt("GAMAN" + i + "_" + sNo, CacheData.Entity.gaman[i]);
         SaveData.SetInt("KOUGEKI" + i + "_" + sNo, CacheData.Entity.kougeki[i]);
       }
-      // Nothing is committed until Save is called, so it must come after every Set call.
-      SaveData.Save();
-      Debug.Log(FlagManager.Instance.nowSelect[1] + "番にセーブ！" + sDate);
-      saveDisplayUpdate(FlagManager.Instance.nowSelect[1]);
-      AudioManager.Instance.PlaySE("se47", 1);
-      errorMes("<color=#ff7777ff>「ノート" + FlagManager.Instance.nowSelect[1] + "」</color> に ほぞんしたよ !\n\nゲームは いちにち 1じかん !\nあとは おそとで あそぼうね !");
-    }
+      return sDate;
   }
 
   // displayUpdate
