@@ -489,9 +489,8 @@ namespace Nostalgia
 						for (int index = 0; index < cellCount; index++)
 						{
 							var cell = _Cells[index];
-							// This needs chunks at every cell position to exist already. GetChunk
-							// returns null for a missing chunk.
-							var chunk = GetChunk(cell);
+							// A chunk missing at the cell's position is created.
+							var chunk = GetChunk(cell) ?? AddChunk(Chunk.CellToChunkPos(cell));
 							chunk.AddCell(cell);
 						}
 						
@@ -1181,7 +1180,7 @@ namespace Nostalgia
                 // A rectangle tile picks its sub-cell by wrapping tilePos into the tile's size, so
                 // a large fill repeats the pattern. Example: a 3 by 2 tile at tilePos (4, -1) uses
                 // part (1, 1). Other tile types always use (0, 0).
-                var tileOffsetPos = (tile.type == Tile.Type.Rectangle ? new Point2(Mod(tilePos.x, tile.width), Mod(tilePos.y, tile.height)) : Point2.zero);
+                var tileOffsetPos = (tile != null && tile.type == Tile.Type.Rectangle ? new Point2(Mod(tilePos.x, tile.width), Mod(tilePos.y, tile.height)) : Point2.zero);
                 if (cell.tilePos != tileOffsetPos)
                 {
                     using (new ProfilerScope("Change Cell Tile Pos"))
@@ -1592,9 +1591,9 @@ namespace Nostalgia
                         var tilePos = fillPos - pos;
                         tilePos.y = -tilePos.y;
 
+                        _FilledCells.Add(fillPos);
                         if (PutTile(fillPos, tile, partsID, tilePos, false, !autoTiling, isCreateCellObject) || autoTiling)
                         {
-                            _FilledCells.Add(fillPos);
                             dirty = true;
                         }
                     }
@@ -1741,6 +1740,8 @@ namespace Nostalgia
                     // per-cell and combined collider paths are then skipped.
                     if (cell.cellObject != null)
                     {
+                        if (_ColliderCellDic != null && cell.collider != null)
+                            _ColliderCellDic.Remove(cell.collider);
                         cell.cellObject.Destroy();
                     }
                     else
@@ -2120,6 +2121,8 @@ namespace Nostalgia
         /// </summary>
         bool GenerateIndices(Cell cell)
         {
+            if (cell.tile == null)
+                return false;
             var oldPartsID = cell.partsID;
             var chunk = GetChunk(cell);
             // partsID is cleared and rebuilt from the four SetPartsIndex calls. The old value is
@@ -2468,7 +2471,7 @@ namespace Nostalgia
         /// Drops the chunk lookup and flags every chunk, map collider and the cell lookup for a
         /// rebuild. With repaint, the rebuild happens now instead of in the next LateUpdate.
         /// </summary>
-        public void SetDirty(bool repaint)
+        public void SetDirty(bool repaint = false)
         {
             _ChunkDic = null;
             _DirtyChunk = true;
@@ -2575,7 +2578,8 @@ namespace Nostalgia
                             meshUpdated = true;
                         }
 
-                        if (updateColor)
+                        // A chunk rebuilt now may be new, so it gets the block as well.
+                        if (updateColor || (meshUpdated && _MaterialPropertyBlock != null))
                             chunk.SetPropertyBlock(_MaterialPropertyBlock);
                     }
                 }
