@@ -1,0 +1,82 @@
+// The start: plays the part of the Unity player for one of the two programs. It registers the scenes, starts the
+// program and reads typed commands on standard input, printing the log as it goes.
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string part = args.Length > 0 ? args[0] : "";
+		if (part != "rpg" && part != "tiles")
+		{
+			Console.Error.WriteLine("usage: dotnet run --project example -- rpg|tiles");
+			return 2;
+		}
+		Host.Echo = true;
+		Host.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-example", part);
+		if (part == "rpg") RpgScenes.Start();
+		else TileScenes.Start();
+		Host.Step(2);
+		Console.WriteLine("commands: tap <object> | tap | wait <seconds> | stick <x> <y> | press <button> | show <object> | scene <name> | quit");
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) continue;
+			if (w[0] == "quit") break;
+			try { Run(w); }
+			catch (Exception e) { Console.WriteLine("? " + e.Message); }
+		}
+		return 0;
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	static void Run(string[] w)
+	{
+		string rest = string.Join(" ", w, 1, w.Length - 1);
+		switch (w[0])
+		{
+			case "tap":
+				if (w.Length == 1)
+				{
+					Host.MouseDown(Vector3.zero);
+					Host.Step();
+					Host.MouseUp(Vector3.zero);
+				}
+				else if (!Host.Tap(rest)) Console.WriteLine("? no active object " + rest);
+				Host.Step();
+				break;
+			case "wait":
+				Host.Wait(F(w[1]));
+				break;
+			case "stick":
+				Joystick stick = (Joystick)UnityEngine.Object.FindObjectOfType(typeof(Joystick));
+				stick.Drag(new Vector2(F(w[1]), F(w[2])) * stick.radius);
+				if (F(w[1]) == 0 && F(w[2]) == 0) stick.Release();
+				Host.Step();
+				break;
+			case "press":
+				Host.Press(rest);
+				Host.Step();
+				break;
+			case "show":
+				GameObject go = GameObject.Find(rest);
+				Text text = go == null ? null : go.GetComponentInChildren<Text>();
+				Console.WriteLine(go == null ? "? no active object " + rest : text == null ? "(" + rest + " has no text)" : text.text);
+				break;
+			case "scene":
+				SceneManager.LoadScene(rest);
+				Host.Step();
+				break;
+			default:
+				Console.WriteLine("? unknown command " + w[0]);
+				break;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// The start's tile map example: its stage scene, built in code.
+using UnityEngine;
+
+public static class TileScenes
+{
+	public static void Start()
+	{
+	}
+}
