@@ -15,8 +15,13 @@ namespace Nostalgia.ClipperLib
         {
             var paths = new PathsD();
             foreach (var poly in polygons) paths.Add(ToPath(poly));
+            // ClipperLib drops collinear points by default; Clipper2 keeps them unless told.
+            var clipper = new ClipperD { PreserveCollinear = false };
+            clipper.AddSubject(paths);
+            var union = new PathsD();
+            clipper.Execute(ClipType.Union, FillRule.NonZero, union);
             var result = new List<List<Vector2>>();
-            foreach (var path in Clipper2Lib.Clipper.Union(paths, FillRule.NonZero))
+            foreach (var path in union)
             {
                 var poly = new List<Vector2>();
                 foreach (var pt in path) poly.Add(new Vector2((float)pt.x, (float)pt.y));
