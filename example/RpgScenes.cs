@@ -38,6 +38,7 @@ public static partial class RpgScenes
 		audio.seClips = Clips(Enumerable.Range(0, 50).Select(i => "se" + i).Concat(new[] { "mekuru", "yesno", "serif" }));
 		audio.bgmClips = Clips(Enumerable.Range(0, 50).Select(i => "bgm" + i));
 		go.GetComponent<FadeManager>().fadeImage = Ui<Image>("FadeImage", go.transform);
+		go.GetComponent<FadeManager>().fadeImage.enabled = false;
 	}
 
 	/// <summary>Blank one-second clips standing in for the game's music and sounds.</summary>

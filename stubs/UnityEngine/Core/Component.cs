@@ -100,7 +100,11 @@ namespace UnityEngine
 			{
 				if (owner.destroyed || !owner.gameObject.activeInHierarchy) { done = true; return; }
 				IEnumerator top = stack.Peek();
-				if (!top.MoveNext())
+				bool more;
+				// As in Unity, an exception in a coroutine is logged and ends that coroutine.
+				try { more = top.MoveNext(); }
+				catch (Exception ex) { Debug.LogException(ex); done = true; return; }
+				if (!more)
 				{
 					stack.Pop();
 					if (stack.Count == 0) done = true;

@@ -83,6 +83,7 @@ namespace UnityEngine
 			foreach (var p in pairs)
 			{
 				if (p.Key is Transform) continue;
+				if (p.Key is Behaviour b) ((Behaviour)p.Value).enabled = b.enabled;
 				CopyFields(p.Key, p.Value, map, 0);
 			}
 			place?.Invoke(root.transform);
