@@ -22,7 +22,7 @@ public static class Program
 		if (part == "rpg") RpgScenes.Start();
 		else TileScenes.Start();
 		Host.Step(2);
-		Console.WriteLine("commands: tap <object> | tap | wait <seconds> | stick <x> <y> | press <button> | show <object> | scene <name> | quit");
+		Console.WriteLine("commands: tap <object> | tap | wait <seconds> | stick <x> <y> | axis <name> <value> | press <button> | show <object> | scene <name> | quit");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -59,6 +59,10 @@ public static class Program
 				Joystick stick = (Joystick)UnityEngine.Object.FindObjectOfType(typeof(Joystick));
 				stick.Drag(new Vector2(F(w[1]), F(w[2])) * stick.radius);
 				if (F(w[1]) == 0 && F(w[2]) == 0) stick.Release();
+				Host.Step();
+				break;
+			case "axis":
+				Host.Axis(w[1], F(w[2]));
 				Host.Step();
 				break;
 			case "press":

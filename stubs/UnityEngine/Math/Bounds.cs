@@ -8,6 +8,9 @@ namespace UnityEngine
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 
+		public Vector3 min => center - size * 0.5F;
+		public Vector3 max => center + size * 0.5F;
+
 		/// <summary>Inclusive on every face.</summary>
 		public bool Contains(Vector3 point)
 		{
