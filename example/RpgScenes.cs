@@ -23,6 +23,8 @@ public static partial class RpgScenes
 		Host.Scene("first", First);
 		Host.Scene("soundtrack-a", () => Soundtrack("a"));
 		Host.Scene("soundtrack-b", () => Soundtrack("b"));
+		Host.Scene("ending", Ending);
+		Enemies();
 		for (int n = 0; n < 64; n++)
 		{
 			int no = n;

@@ -72,7 +72,9 @@ public class CacheData
     nowExp = 0;
     level = 1;
     nextExp = 10;
-    shinkoudo = nowPlanetNo = 0;
+    // The diary's first page: it opens at shinkoudo and looks at the page before.
+    shinkoudo = 1;
+    nowPlanetNo = 0;
 
     gameFlag = new bool[512];
     gameFlag[0] = true;

@@ -8,6 +8,9 @@ public class EnemyStatus : MonoBehaviour
     public string Name;
     public string zukanText;    //図鑑の説明
     public int HP;
+    public int kougeki;         //こうげき
+    public int exp;             //もらえるがんばったスタンプ
+    public int gold;            //もらえるおこづかい
     public int weakPoint;       //じゃくてん 0〜3
     public int zukanBack;       //図鑑の背景番号
     public bool dokuKiku;

@@ -100,18 +100,127 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
         get { return mapManager.eventTextWindow; }
     }
 
+    // The event running (none for a text given to ToppatsuEventInit) and whether it is the map's
+    // opening event.
+    Events eventNow;
+    bool mapEventNow;
+
     /// <summary>
-    /// Starts entry eventNo of the event script. Belongs to the event engine, not yet written.
+    /// Runs entry eventNo of eventText: of the map's event switch when mapEvent is true, else of
+    /// lockonEvent; while an event runs (a choice, the shop), of that event.
     /// </summary>
+    // The markup, read one character at a time; the capitals after a marker are the digits of
+    // fixed-width numbers:
+    //   [ ]        a coloured word, as everywhere in the game
+    //   待         wait for a tap, keeping the text
+    //   頁         wait for a tap, then a new page
+    //   択YYNN     yes/no buttons: yes runs entry YY, no entry NN; the script stops here
+    //   店IIPPPPP  the shop's quantity slider: item II at PPPPP a piece; buy runs entry 1, cancel entry 2
+    //   旗FFF      sets gameFlag[FFF]
+    //   曲BB       plays bgmBB and keeps it in nowBgm
+    //   終         the end: a tap closes the window (MapManager.eventEndSyori); then a map event sets
+    //              its end flag, and an examined event with idousaki warps the hero there
     public void EventInit(int eventNo, bool mapEvent)
     {
+        if (!eventMode)
+        {
+            mapEventNow = mapEvent;
+            eventNow = (mapEvent ? mapManager.mapEventSwitch : lockonEvent).GetComponent<Events>();
+        }
+        // The shop's buy and cancel go on here, closing its slider.
+        mapManager.kaimonoSlider.SetActive(false);
+        eventMode = true;
+        StartCoroutine(EventExec(eventNow.eventText[eventNo], false));
     }
 
     /// <summary>
-    /// Runs a script given as text. Belongs to the event engine, not yet written.
+    /// Runs a script given as text (the phone's calls and notices); it advances on a press.
     /// </summary>
     public void ToppatsuEventInit(string toppatsuTxt)
     {
+        eventNow = null;
+        mapEventNow = false;
+        ObjectMover("PanelEventText", 0f, 0f, 0.3f);
+        eventMode = true;
+        StartCoroutine(EventExec(toppatsuTxt, true));
+    }
+
+    IEnumerator EventExec(string txt, bool toppatsu)
+    {
+        Text window = eventTextWindow.GetComponent<Text>();
+        for (int i = 0; i < txt.Length; i++)
+        {
+            char c = txt[i];
+            switch (c)
+            {
+                case '[':
+                    window.text += "<color=#ff7777ff>";
+                    break;
+                case ']':
+                    window.text += "</color>";
+                    break;
+                case '待':
+                case '頁':
+                case '終':
+                    eventNextPageFlag = c == '頁';
+                    eventEndFlag = c == '終';
+                    // A script given as text goes on at the press, so its release must not also count.
+                    toppatsuMode = toppatsu;
+                    startTapWait(true);
+                    while (eventWaitTap)
+                    {
+                        yield return null;
+                    }
+                    if (c == '終')
+                    {
+                        eventEnd();
+                        yield break;
+                    }
+                    break;
+                case '択':
+                    jumpEventYes = int.Parse(txt.Substring(i + 1, 2));
+                    jumpEventNo = int.Parse(txt.Substring(i + 3, 2));
+                    mapManager.YesNoSetActive(true);
+                    yield break;
+                case '店':
+                    SliderScript slider = mapManager.kaimonoSlider.GetComponent<SliderScript>();
+                    slider.itemNo = int.Parse(txt.Substring(i + 1, 2));
+                    slider.kakaku = int.Parse(txt.Substring(i + 3, 5));
+                    ObjectMover("PanelEventText", 750f, 0f, 0.2f);
+                    slider.gameObject.SetActive(true);
+                    // The slider's Start runs before the next frame.
+                    yield return null;
+                    slider.tankaHyouji();
+                    yield break;
+                case '旗':
+                    CacheData.Entity.gameFlag[int.Parse(txt.Substring(i + 1, 3))] = true;
+                    i += 3;
+                    break;
+                case '曲':
+                    CacheData.Entity.nowBgm = int.Parse(txt.Substring(i + 1, 2));
+                    AudioManager.Instance.PlayBGM("bgm" + CacheData.Entity.nowBgm, 0.9f);
+                    i += 2;
+                    break;
+                default:
+                    window.text += c;
+                    break;
+            }
+        }
+    }
+
+    // After the last tap: a map event is not run again; an examined event may warp the hero.
+    void eventEnd()
+    {
+        if (mapEventNow)
+        {
+            CacheData.Entity.gameFlag[mapManager.mapEventEndFlag] = true;
+        }
+        else if (eventNow && eventNow.idousaki)
+        {
+            CacheData.Entity.wpX = eventNow.idousaki.transform.position.x + eventNow.idousakiHoseiX;
+            CacheData.Entity.wpY = eventNow.idousaki.transform.position.y + eventNow.idousakiHoseiY;
+            mapManager.player.GetComponent<MovingCube>().warpPosition();
+        }
     }
 
     /// <summary>

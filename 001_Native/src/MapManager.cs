@@ -479,6 +479,7 @@ public class MapManager : MonoBehaviour
             else if (FlagManager.Instance.menuMode == 0)
             {
                 menuWindowModosu();
+                HirakuButtonDasu();
             }
             else
             {

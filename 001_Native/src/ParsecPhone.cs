@@ -375,6 +375,8 @@ public class ParsecPhone : MonoBehaviour {
             else
             {
                 CacheData.Entity.gameFlag[237] = true;
+                // The track playing now is the one the song's end goes back to.
+                CacheData.Entity.gameVars[9] = CacheData.Entity.nowBgm;
                 SingletonMonoBehaviour<FlagManager>.Instance.ToppatsuEventInit(toppatsuTxt: "[みくりちゃんのうた]の さいせいを\n[かいし] します。曲37終");
             }
         }
