@@ -19,6 +19,12 @@ public static class Program
 		}
 		Host.Echo = true;
 		Host.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-example", part);
+		// The battery plug-in's readings come from the run: BATTERYLEVEL and BATTERYSTATE.
+		foreach (string reading in new[] { "BatteryLevel", "BatteryState" })
+		{
+			string value = Environment.GetEnvironmentVariable(reading.ToUpperInvariant());
+			if (value != null) Host.Device[reading] = int.Parse(value);
+		}
 		if (part == "rpg") RpgScenes.Start();
 		else TileScenes.Start();
 		Host.Step(2);
