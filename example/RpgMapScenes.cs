@@ -116,20 +116,12 @@ public static partial class RpgScenes
 		m.saveWindow = save.gameObject;
 		SaveUse saveUse = Button<SaveUse>("ButtonSave", save, s => s.pushSaveUse());
 		m.saveBtn = saveUse.gameObject;
-		saveUse.dName = Label("TextSaveName", save).gameObject;
-		saveUse.dDate = Label("TextSaveDate", save).gameObject;
-		saveUse.dData = Label("TextSaveData", save).gameObject;
-		GameObject saveCursol = Ui<Image>("SaveCursol", save).gameObject;
-		for (int i = 1; i <= 10; i++)
-		{
-			SaveButton b = Button<SaveButton>("SaveButton" + i, save, s => s.pushItemButton());
-			b.itemNo = i;
-			b.itemName = "ノート" + i;
-			b.cursol = saveCursol;
-			b.nameDisp = saveUse.dName;
-			b.Date = saveUse.dDate;
-			b.Data = saveUse.dData;
-		}
+		var notes = new GameObject[10];
+		SaveSlots(save, 1, notes);
+		SaveButton note = notes[0].GetComponent<SaveButton>();
+		saveUse.dName = note.nameDisp;
+		saveUse.dDate = note.Date;
+		saveUse.dData = note.Data;
 		SaveWindow saveWindow = save.gameObject.AddComponent<SaveWindow>();
 		Button("ButtonEnd", save, saveWindow.endButtonPush);
 		saveWindow.endWindow = Hidden(Ui<Image>("EndWindow", save));

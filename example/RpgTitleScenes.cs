@@ -72,7 +72,7 @@ public static partial class RpgScenes
 		return t;
 	}
 
-	/// <summary>Ten SaveButtons numbered from first, sharing the window's cursor and texts.</summary>
+	/// <summary>Ten SaveButtons numbered from first, sharing the window's cursor and its texts Name, Date and Data.</summary>
 	static void SaveSlots(Transform window, int first, GameObject[] notes)
 	{
 		GameObject cursol = new GameObject("Cursol", typeof(RectTransform));

@@ -68,7 +68,7 @@ public static class TileScenes
 		Host.Scene(SceneName, () => Scene(stage1, dead.gameObject));
 	}
 
-	static AudioClip Clip(string name) { return AudioClip.Create(name, 44100, 1, 44100, false); }
+	static AudioClip Clip(string name) { return RpgScenes.Clips(new[] { name })[0]; }
 
 	/// <summary>A child transform of a prefab; with a size it holds a trigger box of that size.</summary>
 	static Transform Child(string name, Transform parent, Vector3 position = default, Vector2 size = default)

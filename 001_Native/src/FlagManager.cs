@@ -51,7 +51,6 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
     public bool[] itemDispUpdate = new bool[20];
     public bool[] magicDispUpdate = new bool[20];
     public bool[] soubiDispUpdate = new bool[20];
-    public bool[] daijiDispUpdate = new bool[20];
 
     //４人目
     public string NpcName;
@@ -71,10 +70,9 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
     public int batteryLevel;
 
     MapManager _mapManager;
-    // Running moves and zooms by object. A new one replaces the old, as in iTween, and a relative
+    // Running moves and zooms by object. A new one stops the old, as in iTween, and a relative
     // move counts from the goal of the one still running.
-    readonly Dictionary<(Transform t, bool zoom), (int id, Vector3 goal)> tweens = new Dictionary<(Transform t, bool zoom), (int id, Vector3 goal)>();
-    int tweenCount;
+    readonly Dictionary<(Transform t, bool zoom), (Coroutine run, Vector3 goal)> tweens = new Dictionary<(Transform t, bool zoom), (Coroutine run, Vector3 goal)>();
 
     protected override void Init()
     {
@@ -255,7 +253,7 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
     public void ObjectMover2(string objName, float x, float y, float time)
     {
         Transform t = GameObject.Find(objName).transform;
-        (int id, Vector3 goal) running;
+        (Coroutine run, Vector3 goal) running;
         Vector3 from = tweens.TryGetValue((t, false), out running) ? running.goal : t.localPosition;
         Tween(t, false, from + new Vector3(x, y, 0f), time);
     }
@@ -281,34 +279,30 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
 
     void Tween(Transform t, bool zoom, Vector3 goal, float time)
     {
-        int id = ++tweenCount;
-        tweens[(t, zoom)] = (id, goal);
+        (Coroutine run, Vector3 goal) old;
+        if (tweens.Remove((t, zoom), out old))
+        {
+            StopCoroutine(old.run);
+        }
         if (time > 0f)
         {
-            StartCoroutine(TweenExec((t, zoom), id, zoom ? t.localScale : t.localPosition, goal, time));
+            tweens[(t, zoom)] = (StartCoroutine(TweenExec((t, zoom), zoom ? t.localScale : t.localPosition, goal, time)), goal);
         }
         else
         {
             Place((t, zoom), goal);
-            tweens.Remove((t, zoom));
         }
     }
 
-    IEnumerator TweenExec((Transform t, bool zoom) key, int id, Vector3 from, Vector3 goal, float time)
+    IEnumerator TweenExec((Transform t, bool zoom) key, Vector3 from, Vector3 goal, float time)
     {
         for (float s = 0f; s < time; )
         {
             yield return null;
-            // A newer move of the same object takes over; a destroyed object ends the move.
-            (int id, Vector3 goal) now;
-            if (!tweens.TryGetValue(key, out now) || now.id != id)
-            {
-                yield break;
-            }
+            // A destroyed object ends the move.
             if (!key.t)
             {
-                tweens.Remove(key);
-                yield break;
+                break;
             }
             s += Time.deltaTime;
             Place(key, from + (goal - from) * Mathf.Clamp01(s / time));
@@ -343,9 +337,9 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
         AllTrue(soubiDispUpdate);
     }
 
+    // No script shows the key items, so there is nothing to redraw.
     public void daijiAllDispUpdate()
     {
-        AllTrue(daijiDispUpdate);
     }
 
     static void AllTrue(bool[] flags)

@@ -8,11 +8,8 @@ namespace Nostalgia
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
 	public class AddTileMenuAttribute : Attribute
 	{
-		public string menuName;
-
 		public AddTileMenuAttribute(string menuName)
 		{
-			this.menuName = menuName;
 		}
 	}
 }

@@ -15,19 +15,17 @@ namespace Nostalgia
 		/// </summary>
 		public const int stepCount = 64;
 
-		public readonly string name;
-		public readonly string undoName;
-
 		protected readonly Map map;
 
 		private int _Index;
 		private bool _Done;
 
+		/// <summary>
+		/// name and undoName label the operation in the editor, which is absent here.
+		/// </summary>
 		protected Async(Map map, string name, string undoName)
 		{
 			this.map = map;
-			this.name = name;
-			this.undoName = undoName;
 		}
 
 		protected abstract int count { get; }

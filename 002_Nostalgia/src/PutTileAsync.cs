@@ -14,7 +14,6 @@ namespace Nostalgia
 		private bool _IsCreateCellObject;
 		private List<Point2> _Positions = new List<Point2>();
 		private List<Point2> _TilePositions = new List<Point2>();
-		private HashSet<Point2> _FilledCells = new HashSet<Point2>();
 
 		public PutTileAsync(Map map, Tile tile, int partsID, bool autoTiling, bool isCreateCellObject, string name, string undoName) : base(map, name, undoName)
 		{
@@ -40,16 +39,14 @@ namespace Nostalgia
 
 		protected override void Step(int index)
 		{
-			var pos = _Positions[index];
-			map.PutTile(pos, _Tile, _PartsID, _TilePositions[index], false, !_AutoTiling, _IsCreateCellObject);
-			_FilledCells.Add(pos);
+			map.PutTile(_Positions[index], _Tile, _PartsID, _TilePositions[index], false, !_AutoTiling, _IsCreateCellObject);
 		}
 
 		protected override void End()
 		{
 			if (_AutoTiling)
 			{
-				map.UpdateAutoTiles(_FilledCells);
+				map.UpdateAutoTiles(new HashSet<Point2>(_Positions));
 			}
 		}
 	}

@@ -457,20 +457,18 @@ public class TileMapTest : HostTest
 	public void OldDataIsUpgradedOnStart()
 	{
 		NewMap();
-		foreach (var version in new[] { 0, 200 })
-		{
-			var map = new GameObject("Old").AddComponent<Map>();
-			map.tileSet = set;
-			var cell = version == 0 ? new Cell(null, P(3, 3), null) { tileIDObsolete = 1 } : new Cell(map, P(3, 3), plain);
-			var fields = BindingFlags.Instance | BindingFlags.NonPublic;
-			typeof(Map).GetField("_SerializeVersion", fields).SetValue(map, version);
-			((List<Cell>)typeof(Map).GetField("_Cells", fields).GetValue(map)).Add(cell);
-			Host.Step();
-			Assert.Same(cell, map.GetCell(P(3, 3)));
-			Assert.Same(plain, cell.tile);
-			Assert.Same(map, cell.map);
-			Assert.Equal(4, map.GetChunk(0).GetComponent<MeshFilter>().sharedMesh.vertices.Length);
-		}
+		var map = new GameObject("Old").AddComponent<Map>();
+		map.tileSet = set;
+		// Version 0 data passes through every upgrade step.
+		var cell = new Cell(null, P(3, 3), null) { tileIDObsolete = 1 };
+		var fields = BindingFlags.Instance | BindingFlags.NonPublic;
+		typeof(Map).GetField("_SerializeVersion", fields).SetValue(map, 0);
+		((List<Cell>)typeof(Map).GetField("_Cells", fields).GetValue(map)).Add(cell);
+		Host.Step();
+		Assert.Same(cell, map.GetCell(P(3, 3)));
+		Assert.Same(plain, cell.tile);
+		Assert.Same(map, cell.map);
+		Assert.Equal(4, map.GetChunk(0).GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 	}
 
 	[Fact]

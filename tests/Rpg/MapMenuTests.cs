@@ -15,13 +15,13 @@ public class MapMenuTests : RpgMapTest
 		C.level = 3;
 		Map();
 		OpenMenu("Hozon");
-		Assert.Equal("ノート1", Text("TextSaveName"));
+		Assert.Equal("ノート1", Text("SaveWindow/Name"));
 		Tap("SaveButton3");
-		Assert.Equal("----/--/--  --:--:--", Text("TextSaveDate"));
+		Assert.Equal("----/--/--  --:--:--", Text("SaveWindow/Date"));
 		Tap("ButtonSave");
 		Assert.Equal(3, F.nowSelect[1]);
-		Assert.Equal(SaveData.GetString("SAVE_DATE_3", null), Text("TextSaveDate"));
-		Assert.Equal("ほぞんばしょ ・・・ マップ3\nぼうやのにっき ・・・ 5ページめ\nみんなのせいちょう ・・・ 3", Text("TextSaveData"));
+		Assert.Equal(SaveData.GetString("SAVE_DATE_3", null), Text("SaveWindow/Date"));
+		Assert.Equal("ほぞんばしょ ・・・ マップ3\nぼうやのにっき ・・・ 5ページめ\nみんなのせいちょう ・・・ 3", Text("SaveWindow/Data"));
 		Assert.StartsWith("<color=#ff7777ff>「ノート3」</color> に ほぞんしたよ !", Text("TextEventSerif"));
 		Assert.Contains("SHINKOUDO_3\t5", File.ReadAllText(Path.Combine(Host.DataPath, "SaveData.txt")));
 		Assert.Equal(1, SaveData.GetInt("SAVE_COUNTER", 0));

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>A map scene from the example's builders, started as the program starts it, from a new game's state.</summary>
+/// <summary>The example's scenes of the role-playing game, started as the program starts them, from a new game's state.</summary>
 public abstract class RpgMapTest : HostTest
 {
 	protected static CacheData C { get { return CacheData.Entity; } }

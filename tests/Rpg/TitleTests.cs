@@ -6,13 +6,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The title screen's jobs, in the example's scenes, started as the program starts them.</summary>
-public class TitleTests : HostTest
+public class TitleTests : RpgMapTest
 {
-	public TitleTests()
-	{
-		CacheData.Entity.Refresh();
-	}
-
 	static void Boot(float seconds = 16f)
 	{
 		RpgScenes.Register();
@@ -20,18 +15,9 @@ public class TitleTests : HostTest
 		Host.Wait(seconds);
 	}
 
-	static void Tap(string name)
-	{
-		Assert.True(Host.Tap(name), name);
-		Host.Step();
-	}
-
-	static bool Shown(string name) { return GameObject.Find(name) != null; }
-	static float Alpha(string name) { return GameObject.Find(name).GetComponent<Image>().color.a; }
-	static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
 	static string Scene() { return SceneManager.GetActiveScene().name; }
-	static AudioSource Sound(int i) { return GameObject.Find("Managers").GetComponents<AudioSource>()[i]; }
-	static NendAdBanner Banner() { return GameObject.Find("NendAdBanner").GetComponent<NendAdBanner>(); }
+	static AudioSource Sound(int i) { return Find("Managers").GetComponents<AudioSource>()[i]; }
+	static NendAdBanner Banner() { return Find("NendAdBanner").GetComponent<NendAdBanner>(); }
 
 	static void Slot(int no, int mapNo, int level)
 	{
@@ -51,7 +37,7 @@ public class TitleTests : HostTest
 	{
 		Boot(3f);
 		Assert.Equal("first", Scene());
-		Assert.False(GameObject.Find("Managers/FadeImage").GetComponent<Image>().enabled);
+		Assert.False(Find("Managers/FadeImage").GetComponent<Image>().enabled);
 		Assert.True(Alpha("sevenlogo") > 0.9f);
 		Assert.False(Shown("PanelMenu"));
 		Host.Wait(5f);
@@ -83,17 +69,17 @@ public class TitleTests : HostTest
 		foreach (string b in new[] { "ButtonTsudukikara", "ButtonTuyokute", "ButtonSoundTest", "ButtonAutoSave" }) Assert.True(Shown(b), b);
 		Assert.True(Banner().hidden && Banner().paused);
 		Assert.False(Shown("ButtonIap"));
-		Assert.False(GameObject.Find("SaveButton1").GetComponent<Button>().enabled);
-		Assert.True(GameObject.Find("SaveButton2").GetComponent<Button>().enabled);
-		Assert.False(GameObject.Find("SaveButton11").GetComponent<Image>().enabled);
-		Assert.True(GameObject.Find("SaveButton12").GetComponent<Image>().enabled);
+		Assert.False(Find("SaveButton1").GetComponent<Button>().enabled);
+		Assert.True(Find("SaveButton2").GetComponent<Button>().enabled);
+		Assert.False(Find("SaveButton11").GetComponent<Image>().enabled);
+		Assert.True(Find("SaveButton12").GetComponent<Image>().enabled);
 	}
 
 	[Fact]
 	public void NewGameTellsTheStoryThenStartsFreshInMap3()
 	{
 		Boot();
-		CacheData.Entity.level = 50;
+		C.level = 50;
 		Tap("ButtonHajimekara");
 		Assert.False(Shown("PanelMenu"));
 		Host.Wait(5.5f);
@@ -102,10 +88,10 @@ public class TitleTests : HostTest
 		Assert.False(Shown("ButtonHajimeru"));
 		Host.Wait(5f);
 		Tap("ButtonHajimeru");
-		Assert.Equal(1, CacheData.Entity.level);
-		Assert.Equal(3, CacheData.Entity.nowMapNo);
+		Assert.Equal(1, C.level);
+		Assert.Equal(3, C.nowMapNo);
 		Host.Wait(1f);
-		Assert.True(GameObject.Find("Managers/FadeImage").GetComponent<Image>().color.a > 0.4f);
+		Assert.True(Find("Managers/FadeImage").GetComponent<Image>().color.a > 0.4f);
 		Assert.Equal("first", Scene());
 		Host.Wait(1.1f);
 		Assert.Equal("map3", Scene());
@@ -119,22 +105,22 @@ public class TitleTests : HostTest
 		Boot();
 		Tap("ButtonTsudukikara");
 		Host.Wait(0.3f);
-		Assert.Equal(0f, GameObject.Find("SaveWindow").transform.localPosition.x, 3);
+		Assert.Equal(0f, Find("SaveWindow").transform.localPosition.x, 3);
 
 		Tap("ButtonLoad");
 		Assert.Equal("se14", Sound(1).clip.name);
 		Assert.True(Shown("ButtonLoad"));
-		Assert.Equal(1, CacheData.Entity.level);
+		Assert.Equal(1, C.level);
 
 		Tap("SaveButton2");
 		Assert.Equal("ノート2", Text("SaveWindow/Name"));
 		Assert.Equal("2026/01/02  10:00:00", Text("SaveWindow/Date"));
 		Assert.Equal("ほぞんばしょ ・・・ みなと2\nぼうやのにっき ・・・ 12ページめ\nみんなのせいちょう ・・・ 9", Text("SaveWindow/Data"));
 		Tap("ButtonLoad");
-		Assert.Equal(9, CacheData.Entity.level);
-		Assert.Equal(500, CacheData.Entity.maxHp);
-		Assert.True(CacheData.Entity.gameFlag[100]);
-		Assert.Equal(4, CacheData.Entity.items[3]);
+		Assert.Equal(9, C.level);
+		Assert.Equal(500, C.maxHp);
+		Assert.True(C.gameFlag[100]);
+		Assert.Equal(4, C.items[3]);
 		Host.Wait(2.1f);
 		Assert.Equal("map5", Scene());
 	}
@@ -172,12 +158,12 @@ public class TitleTests : HostTest
 		Tap("SaveButton13");
 		Assert.Contains("みなと3", Text("tuyokuteNewGame/Data"));
 		Tap("ButtonStrongStart");
-		Assert.Equal(40, CacheData.Entity.level);
-		Assert.Equal(500, CacheData.Entity.maxHp);
-		Assert.Equal(2, CacheData.Entity.tekiBeat[7]);
-		Assert.False(CacheData.Entity.gameFlag[100]);
-		Assert.Equal(0, CacheData.Entity.items[3]);
-		Assert.True(CacheData.Entity.gameFlag[329]);
+		Assert.Equal(40, C.level);
+		Assert.Equal(500, C.maxHp);
+		Assert.Equal(2, C.tekiBeat[7]);
+		Assert.False(C.gameFlag[100]);
+		Assert.Equal(0, C.items[3]);
+		Assert.True(C.gameFlag[329]);
 		Host.Wait(2.1f);
 		Assert.Equal("map3", Scene());
 	}
@@ -188,10 +174,10 @@ public class TitleTests : HostTest
 		Boot();
 		Tap("ButtonIap");
 		Host.Wait(0.3f);
-		Assert.Equal(0f, GameObject.Find("iap").transform.localPosition.y, 3);
+		Assert.Equal(0f, Find("iap").transform.localPosition.y, 3);
 		Tap("ButtonIapClose");
 		Host.Wait(0.3f);
-		Assert.Equal(-1200f, GameObject.Find("iap").transform.localPosition.y, 3);
+		Assert.Equal(-1200f, Find("iap").transform.localPosition.y, 3);
 		Assert.True(Shown("PanelMenu"));
 		Assert.False(Banner().hidden);
 		Assert.Equal(0, SaveData.GetInt("AD_OFF", 0));
@@ -221,7 +207,7 @@ public class TitleTests : HostTest
 		Tap("ButtonPlay");
 		Assert.Equal("bgm2", Sound(0).clip.name);
 		Assert.True(Sound(0).isPlaying);
-		Image track = GameObject.Find("Track2").GetComponent<Image>();
+		Image track = Find("Track2").GetComponent<Image>();
 		bool seen = track.enabled;
 		Host.Wait(0.35f);
 		Assert.NotEqual(seen, track.enabled);
@@ -229,7 +215,7 @@ public class TitleTests : HostTest
 		Tap("ButtonSideB");
 		Host.Wait(0.6f);
 		Assert.Equal("soundtrack-b", Scene());
-		Assert.Equal("bgm6", GameObject.Find("Track1").GetComponent<musicButton>().itemName);
+		Assert.Equal("bgm6", Find("Track1").GetComponent<musicButton>().itemName);
 		Tap("ButtonTitle");
 		Host.Wait(1.1f);
 		Assert.Equal("first", Scene());
@@ -274,8 +260,9 @@ public class TitleTests : HostTest
 
 		new GameObject("FadeSample").AddComponent<FadeSample>().FadeScene();
 		Host.Wait(1f);
-		Assert.True(GameObject.Find("Managers/FadeImage").GetComponent<Image>().color.a > 0.4f);
+		Assert.True(Find("Managers/FadeImage").GetComponent<Image>().color.a > 0.4f);
 		Host.Wait(1.1f);
 		Assert.Contains(Host.Log, l => l.Contains("Scene 'Scene1' couldn't be loaded"));
+		Assert.NotNull(Find("FirstManager"));
 	}
 }

@@ -301,7 +301,7 @@ public class TileExampleTests : HostTest
 		Assert.Null(GameObject.Find("Dust(Clone)"));
 		Assert.Null(GameObject.Find("One shot audio"));
 		Assert.InRange(light.range, 8f, 9.9f);
-		At(0.978f, 0.208f, rotate.transform.rotation * Vector3.right);
+		At(0.978f, 0.208f, rotate.transform.rotation * new Vector3(1f, 0f, 0f));
 		Host.Wait(2f);
 		Assert.False(block);
 		Assert.False(new GameObject().AddComponent<UIIgnoreRaycast>().IsRaycastLocationValid(Vector2.zero, null));

@@ -153,7 +153,6 @@ namespace UnityEngine
 		internal static void Frame(float dt)
 		{
 			frame++;
-			Time.unscaledDeltaTime = dt;
 			Time.unscaledTime += dt;
 			Time.frameDelta = dt * Time.timeScale;
 			Time.time += Time.frameDelta;

@@ -25,10 +25,8 @@ namespace UnityEngine
 			get { return Application.persistentDataPath; }
 			set { Application.persistentDataPath = value; PlayerPrefs.Reload(); }
 		}
-		public static SystemLanguage Language { set { Application.systemLanguage = value; } }
 
 		public static void Scene(string name, Action build) { Engine.builders[name] = build; }
-		public static void Asset(string path, Object asset) { Engine.assets[path] = asset; }
 		/// <summary>A prefab root for Resources.Load or a scene field: its scripts never run; parent children to it before adding their components.</summary>
 		public static GameObject Prefab(string path)
 		{

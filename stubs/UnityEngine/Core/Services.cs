@@ -13,14 +13,13 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		internal static float frameDelta;
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = frameDelta = 0;
+			time = deltaTime = unscaledTime = frameDelta = 0;
 			fixedDeltaTime = 0.02f;
 			timeScale = 1f;
 		}
@@ -69,7 +68,7 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; }
-		public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.Japanese;
+		public static SystemLanguage systemLanguage { get; } = SystemLanguage.Japanese;
 		public static void OpenURL(string url)
 		{
 			Host.Urls.Add(url);
@@ -80,7 +79,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Write(Convert.ToString(message)); }
-		public static void LogWarning(object message) { Write("WARNING " + message); }
 		public static void LogError(object message) { Write("ERROR " + message); }
 		internal static void LogException(Exception e) { Write("ERROR " + e); }
 		static void Write(string line)

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine: Transform (local TRS through the parent chain, children, siblings) and RectTransform.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform _parent;
@@ -35,8 +34,6 @@ namespace UnityEngine
 			get { return _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); }
 		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -48,13 +45,10 @@ namespace UnityEngine
 			Vector3 q = Quaternion.Inverse(localRotation) * ((_parent == null ? p : _parent.InverseTransformPoint(p)) - localPosition);
 			return new Vector3(q.x / localScale.x, q.y / localScale.y, q.z / localScale.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -86,7 +80,6 @@ namespace UnityEngine
 			_parent.children.Remove(this);
 			_parent.children.Insert(System.Math.Min(System.Math.Max(index, 0), _parent.children.Count), this);
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
 		/// <summary>A child by name (or a path of names), inactive ones included.</summary>
 		public Transform Find(string n)
@@ -112,7 +105,6 @@ namespace UnityEngine
 		}
 		public Vector2 offsetMin { get { return anchoredPosition - sizeDelta * 0.5f; } }
 		public Vector2 offsetMax { get { return anchoredPosition + sizeDelta * 0.5f; } }
-		public Rect rect { get { return new Rect(-sizeDelta * 0.5f, sizeDelta); } }
 
 		internal override void CopyLocal(Transform from)
 		{

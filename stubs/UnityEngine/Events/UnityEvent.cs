@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { _Calls += call; }
 
-        public void RemoveListener(UnityAction call) { _Calls -= call; }
-
         public void Invoke() { _Calls?.Invoke(); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEvent<T0> with runtime listeners.
+// Stand-in for the Unity engine: UnityEvent<T0>, only as the base of the nend plug-in's event classes.
 using System;
 
 namespace UnityEngine.Events
@@ -6,12 +6,5 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0>
     {
-        UnityAction<T0> _Calls;
-
-        public void AddListener(UnityAction<T0> call) { _Calls += call; }
-
-        public void RemoveListener(UnityAction<T0> call) { _Calls -= call; }
-
-        public void Invoke(T0 arg0) { _Calls?.Invoke(arg0); }
     }
 }

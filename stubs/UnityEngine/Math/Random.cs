@@ -7,8 +7,5 @@ namespace UnityEngine
 
 		/// <summary>The maximum is excluded.</summary>
 		public static int Range(int min, int max) => rng.Next(min, max);
-
-		/// <summary>Both ends are included.</summary>
-		public static float Range(float min, float max) => min + (max - min) * (rng.Next(0x1000001) / 16777216F);
 	}
 }

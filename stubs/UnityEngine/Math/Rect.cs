@@ -6,7 +6,6 @@ namespace UnityEngine
 		public float x, y, width, height;
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
 
 		/// <summary>Left and bottom edges are inside, right and top edges outside.</summary>
 		public bool Contains(Vector2 point) =>

@@ -16,8 +16,6 @@ namespace UnityEngine
 		public static Vector3 one => new Vector3(1F, 1F, 1F);
 		public static Vector3 back => new Vector3(0F, 0F, -1F);
 		public static Vector3 forward => new Vector3(0F, 0F, 1F);
-		public static Vector3 right => new Vector3(1F, 0F, 0F);
-		public static Vector3 up => new Vector3(0F, 1F, 0F);
 
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 

@@ -35,17 +35,5 @@ namespace UnityEngine
 			float r = worldRadius;
 			return q.x * q.x + q.y * q.y <= r * r;
 		}
-
-		internal override float Cast(Vector2 o, Vector2 d)
-		{
-			if (OverlapPoint(o)) return 0F;
-			Vector2 q = o - center;
-			float r = worldRadius;
-			float a = d.x * d.x + d.y * d.y, b = 2 * (q.x * d.x + q.y * d.y), c = q.x * q.x + q.y * q.y - r * r;
-			float disc = b * b - 4 * a * c;
-			if (a == 0F || disc < 0F) return -1F;
-			float t = (-b - (float)Math.Sqrt(disc)) / (2 * a);
-			return t >= 0F ? t : -1F;
-		}
 	}
 }

@@ -13,7 +13,8 @@ namespace UnityEngine
 			set => _points = (Vector2[])value.Clone();
 		}
 
-		internal override bool closed => false;
+		/// <summary>A line holds no point, as in Box2D.</summary>
+		internal override bool OverlapPoint(Vector2 p) => false;
 
 		internal override List<Vector2[]> WorldPaths() => new List<Vector2[]> { ToWorld(_points) };
 	}

@@ -9,19 +9,8 @@ namespace UnityEngine
 		/// <summary>Pairs touching at the last step, with their GameObjects and whether the pair is a trigger.</summary>
 		static Dictionary<(Collider2D, Collider2D), (GameObject, GameObject, bool)> contacts = new Dictionary<(Collider2D, Collider2D), (GameObject, GameObject, bool)>();
 
-		/// <summary>The nearest enabled collider along the ray; one holding the origin is hit at once.</summary>
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-		{
-			Collider2D best = null;
-			float bestT = float.MaxValue;
-			foreach (var c in Engine.Live<Collider2D>())
-			{
-				if (!c.enabled) continue;
-				float t = c.Cast(origin, direction);
-				if (t >= 0F && t < bestT) { best = c; bestT = t; }
-			}
-			return new RaycastHit2D(best);
-		}
+		/// <summary>The enabled collider holding the origin: the only caller casts along the camera's view, which has no 2D direction.</summary>
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => new RaycastHit2D(OverlapPoint(origin, ~0));
 
 		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: LayerMask; the layers are Unity's built-in ones plus the game's "player" layer.
+// Stand-in for the Unity engine: LayerMask; the only layer the scripts name is the game's "player" layer (8).
 namespace UnityEngine
 {
     public struct LayerMask
@@ -6,16 +6,7 @@ namespace UnityEngine
         /// <summary>The layer's index, or -1 for an unknown name.</summary>
         public static int NameToLayer(string layerName)
         {
-            switch (layerName)
-            {
-                case "Default": return 0;
-                case "TransparentFX": return 1;
-                case "Ignore Raycast": return 2;
-                case "Water": return 4;
-                case "UI": return 5;
-                case "player": return 8;
-                default: return -1;
-            }
+            return layerName == "player" ? 8 : -1;
         }
     }
 }

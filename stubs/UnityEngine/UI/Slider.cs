@@ -1,23 +1,17 @@
-// Stand-in for the Unity engine: UnityEngine.UI.Slider; the value stays within [minValue, maxValue].
+// Stand-in for the Unity engine: UnityEngine.UI.Slider; the value stays within [0, maxValue].
 namespace UnityEngine.UI
 {
     public class Slider : MonoBehaviour
     {
-        float _Value, _MinValue, _MaxValue = 1f;
+        float _Value, _MaxValue = 1f;
 
         public float value
         {
             get { return _Value; }
-            set { _Value = Mathf.Clamp(value, _MinValue, _MaxValue); }
+            set { _Value = Mathf.Clamp(value, 0f, _MaxValue); }
         }
 
-        /// <summary>Changing a bound clamps the value again, as Unity does.</summary>
-        public float minValue
-        {
-            get { return _MinValue; }
-            set { _MinValue = value; this.value = _Value; }
-        }
-
+        /// <summary>Changing it clamps the value again, as Unity does.</summary>
         public float maxValue
         {
             get { return _MaxValue; }

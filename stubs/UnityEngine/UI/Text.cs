@@ -6,18 +6,18 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
+        const int FontSize = 14;
 
         /// <summary>Half the font size per character of the longest line.</summary>
         public float preferredWidth
         {
-            get { return text.Split('\n').Max(line => line.Length) * fontSize * 0.5f; }
+            get { return text.Split('\n').Max(line => line.Length) * FontSize * 0.5f; }
         }
 
         /// <summary>1.2 times the font size per line.</summary>
         public float preferredHeight
         {
-            get { return text.Split('\n').Length * fontSize * 1.2f; }
+            get { return text.Split('\n').Length * FontSize * 1.2f; }
         }
     }
 }
