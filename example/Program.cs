@@ -28,7 +28,7 @@ public static class Program
 		if (part == "rpg") RpgScenes.Start();
 		else TileScenes.Start();
 		Host.Step(2);
-		Console.WriteLine("commands: tap <object> | tap | wait <seconds> | stick <x> <y> | axis <name> <value> | press <button> | show <object> | scene <name> | quit");
+		Console.WriteLine("commands: tap <object> | tap [<x> <y>] | slide <object> <value> | wait <seconds> | stick <x> <y> | axis <name> <value> | press <button> | show <object> | scene <name> | quit");
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -49,11 +49,13 @@ public static class Program
 		switch (w[0])
 		{
 			case "tap":
-				if (w.Length == 1)
+				float x, y;
+				if (w.Length == 1 || w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 				{
-					Host.MouseDown(Vector3.zero);
+					Vector3 point = w.Length == 1 ? Vector3.zero : new Vector3(F(w[1]), F(w[2]));
+					Host.MouseDown(point);
 					Host.Step();
-					Host.MouseUp(Vector3.zero);
+					Host.MouseUp(point);
 				}
 				else if (!Host.Tap(rest)) Console.WriteLine("? no active object " + rest);
 				Host.Step();
@@ -78,7 +80,13 @@ public static class Program
 			case "show":
 				GameObject go = GameObject.Find(rest);
 				Text text = go == null ? null : go.GetComponentInChildren<Text>();
-				Console.WriteLine(go == null ? "? no active object " + rest : text == null ? "(" + rest + " has no text)" : text.text);
+				Console.WriteLine(go == null ? "? no active object " + rest : text == null ? Host.Describe(go) : text.text);
+				break;
+			case "slide":
+				Slider slider = GameObject.Find(string.Join(" ", w, 1, w.Length - 2))?.GetComponent<Slider>();
+				if (slider == null) Console.WriteLine("? no active slider " + string.Join(" ", w, 1, w.Length - 2));
+				else slider.value = F(w[w.Length - 1]);
+				Host.Step();
 				break;
 			case "scene":
 				SceneManager.LoadScene(rest);

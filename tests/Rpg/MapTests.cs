@@ -92,6 +92,8 @@ public class MapTests : RpgMapTest
 		Assert.False(music.isPlaying);
 		Assert.True(C.gameFlag[7]);
 		Assert.Equal("マップ3", SaveData.GetString("NOW_MAP_NAME_11", null));
+		// Leaving the map while the toilet icon blinked: its Blinker is disabled before its Image goes.
+		Assert.DoesNotContain(Host.Log, l => l.Contains("Exception"));
 	}
 
 	[Fact]

@@ -114,12 +114,9 @@ namespace UnityEngine
 			if (o == null) return;
 			if (o is GameObject g)
 			{
-				foreach (Transform t in g.transform.children.ToArray()) DestroyNow(t.gameObject);
-				bool active = g.activeInHierarchy;
-				foreach (Component c in g.components.ToArray()) Finish(c, active);
-				g.destroyed = true;
-				g.transform.SetParentRaw(null);
-				objects.Remove(g);
+				// As in Unity, every component of the hierarchy gets OnDisable before any is destroyed.
+				if (g.activeInHierarchy) Deactivate(g);
+				Remove(g);
 			}
 			else if (o is Transform) DestroyNow(((Transform)o).gameObject);
 			else if (o is Component c)
@@ -128,6 +125,15 @@ namespace UnityEngine
 				c.gameObject.components.Remove(c);
 			}
 			else o.destroyed = true;
+		}
+
+		static void Remove(GameObject g)
+		{
+			foreach (Transform t in g.transform.children.ToArray()) Remove(t.gameObject);
+			foreach (Component c in g.components.ToArray()) Finish(c, false);
+			g.destroyed = true;
+			g.transform.SetParentRaw(null);
+			objects.Remove(g);
 		}
 
 		static void Finish(Component c, bool active)

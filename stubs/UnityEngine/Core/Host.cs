@@ -2,6 +2,7 @@
 // the part of the Unity player: registers scenes and assets, starts the program, steps frames, injects input.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine.EventSystems;
@@ -81,6 +82,29 @@ namespace UnityEngine
 			}
 			catch (Exception e) { Debug.LogException(e); }
 			return true;
+		}
+
+		/// <summary>
+		/// What the screen and the speakers would give of the object and its active children, a line each: its world
+		/// position (and turn), its pictures' sprites and alpha, its light's range, its animator's parameters and its sounds.
+		/// </summary>
+		public static string Describe(GameObject go, string indent = "")
+		{
+			Vector3 p = go.transform.position;
+			Quaternion q = go.transform.rotation;
+			var parts = new List<string> { string.Format(CultureInfo.InvariantCulture, "at ({0:0.##}, {1:0.##})", p.x, p.y) };
+			if (q.z != 0f) parts.Add(string.Format(CultureInfo.InvariantCulture, "turned {0:0.#}°", 2.0 * Math.Atan2(q.z, q.w) * 180.0 / Math.PI));
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				if (c is Image i) parts.Add(string.Format(CultureInfo.InvariantCulture, "image {0} alpha {1:0.##}{2}", i.sprite?.name, i.color.a, i.enabled ? "" : " hidden"));
+				else if (c is SpriteRenderer r) parts.Add("sprite " + r.sprite?.name + (r.enabled ? "" : " hidden"));
+				else if (c is Light l) parts.Add(string.Format(CultureInfo.InvariantCulture, "light range {0:0.##}", l.range));
+				else if (c is Animator a) parts.Add("animator " + string.Join(" ", a.Parameters.Select(x => x.Key + "=" + x.Value)));
+				else if (c is AudioSource s) parts.Add("audio " + s.clip?.name + (s.isPlaying ? " playing" : " stopped"));
+			}
+			string text = indent + go.name + ": " + string.Join(", ", parts);
+			foreach (Transform t in go.transform.children) if (t.gameObject.activeSelf) text += "\n" + Describe(t.gameObject, indent + "  ");
+			return text;
 		}
 
 		/// <summary>Clears every object, scene, asset, input and the clock, as between two runs.</summary>

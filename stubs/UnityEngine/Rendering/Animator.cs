@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         Dictionary<string, int> _Parameters;
 
-        Dictionary<string, int> Parameters
+        internal Dictionary<string, int> Parameters
         {
             get { return _Parameters ?? (_Parameters = new Dictionary<string, int>()); }
         }
