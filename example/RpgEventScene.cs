@@ -1,5 +1,6 @@
-// The start's events for the event engine, added to the map scenes: on map 1 a talk, a choice, a shop and a
-// door that warps; on map 2 an opening event that runs once.
+// The start's events for the event engine, added to the map scenes: on map 1 a talk (with a picture, the dark and
+// white screens, timed waits and the noise), a choice, a shop and a door that warps; on map 2 an opening event that
+// runs once.
 using UnityEngine;
 
 public static partial class RpgScenes
@@ -8,7 +9,7 @@ public static partial class RpgScenes
 	{
 		if (no == 1)
 		{
-			Event("EventTalk", 5f, 15f, "はなす", "こんにちは。待[ぼうや]くん。頁またね。終");
+			Event("EventTalk", 5f, 15f, "はなす", "こんにちは。待[ぼうや]くん。頁絵01暗秒03明白5秒02透5砂またね。終");
 			Event("EventChoice", 5f, 25f, "はなす", "りんごを たべる?択0102", "おいしい!旗300終", "またこんど。終");
 			Event("EventShop", 15f, 15f, "かう", "いらっしゃい。頁店0100050", "まいどあり!終", "またきてね。終");
 			Events door = Event("EventDoor", 15f, 25f, "はいる", "ドアを あけた。終").GetComponent<Events>();

@@ -264,8 +264,10 @@ public static partial class RpgScenes
 		m.whiteScreen = Fader("ImageWhite", ui, new Color(1f, 1f, 1f, 0f)).gameObject;
 		m.noiseScreen = Ui<Image>("ImageNoise", ui).gameObject;
 		m.noiseScreen.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
-		m.eventGraphic = Ui<EventGraphic>("ImageEventGraphic", ui).gameObject;
-		m.eventGraphic.AddComponent<Image>();
+		EventGraphic picture = Ui<EventGraphic>("ImageEventGraphic", ui);
+		picture.gameObject.AddComponent<Image>();
+		picture.eventGraphic = new[] { new Sprite { name = "picture0" }, new Sprite { name = "picture1" } };
+		m.eventGraphic = picture.gameObject;
 		Ui<ParticleSystem>("ParticleOnara", ui).Stop();
 		NumSprite num = Ui<NumSprite>("num", Ui<kaisuMonitor>("KaisuMonitor", Ui<TekiObjPanel>("TekiObjPanel", ui).transform).transform);
 		num.suujiSprite = Enumerable.Range(0, 10).Select(i => new Sprite { name = i.ToString() }).ToArray();

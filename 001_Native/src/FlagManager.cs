@@ -116,6 +116,11 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
     //   店IIPPPPP  the shop's quantity slider: item II at PPPPP a piece; buy runs entry 1, cancel entry 2
     //   旗FFF      sets gameFlag[FFF]
     //   曲BB       plays bgmBB and keeps it in nowBgm
+    //   秒SS       waits SS seconds (eventWaitTimeFlag; a new map or a warp ends it)
+    //   暗A 明A    the dark screen fades in (darkIn) or out (darkOut); 白A 透A the same for the white
+    //              screen; the digit A, where the alpha is not 1, gives it in tenths
+    //   砂         the noise screen flashes (noiseFlash)
+    //   絵PP       the event picture shows picture PP (EventGraphic.ChangeStateToHold)
     //   終         the end: a tap closes the window (MapManager.eventEndSyori); then a map event sets
     //              its end flag, and an examined event with idousaki warps the hero there
     public void EventInit(int eventNo, bool mapEvent)
@@ -199,11 +204,50 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
                     AudioManager.Instance.PlayBGM("bgm" + CacheData.Entity.nowBgm, 0.9f);
                     i += 2;
                     break;
+                case '秒':
+                    eventWaitTimeFlag = true;
+                    for (float s = int.Parse(txt.Substring(i + 1, 2)); s > 0f && eventWaitTimeFlag; s -= Time.deltaTime)
+                    {
+                        yield return null;
+                    }
+                    eventWaitTimeFlag = false;
+                    i += 2;
+                    break;
+                case '暗':
+                    mapManager.darkIn(Alpha(txt, ref i));
+                    break;
+                case '明':
+                    mapManager.darkOut(Alpha(txt, ref i));
+                    break;
+                case '白':
+                    mapManager.whiteIn(Alpha(txt, ref i));
+                    break;
+                case '透':
+                    mapManager.whiteOut(Alpha(txt, ref i));
+                    break;
+                case '砂':
+                    mapManager.noiseFlash();
+                    break;
+                case '絵':
+                    mapManager.eventGraphic.GetComponent<EventGraphic>().ChangeStateToHold(int.Parse(txt.Substring(i + 1, 2)));
+                    i += 2;
+                    break;
                 default:
                     window.text += c;
                     break;
             }
         }
+    }
+
+    // The alpha after a screen's marker: one digit in tenths, or 1 when no digit follows.
+    static float Alpha(string txt, ref int i)
+    {
+        if (i + 1 < txt.Length && char.IsAsciiDigit(txt[i + 1]))
+        {
+            i++;
+            return (txt[i] - '0') / 10f;
+        }
+        return 1f;
     }
 
     // After the last tap: a map event is not run again; an examined event may warp the hero.

@@ -57,7 +57,26 @@ public class EventTests : RpgMapTest
 		Assert.False(Shown("ButtonHiraku"));
 		Host.Wait(0.5f);
 		Assert.Equal(0f, Find("PanelEventText").transform.localPosition.x);
-		Assert.Equal("こんにちは。|こんにちは。<color=#ff7777ff>ぼうや</color>くん。|またね。", Play());
+		TapScreen();
+		Assert.Equal("こんにちは。<color=#ff7777ff>ぼうや</color>くん。", Serif());
+		// The new page: picture 1, the dark screen in, a 3-second wait that a tap doesn't end, the dark screen out
+		// and the white one half in, 2 seconds, the white out and the noise, then the last words.
+		TapScreen();
+		Assert.Equal("picture1", Find("ImageEventGraphic").GetComponent<Image>().sprite.name);
+		Host.Wait(2.5f);
+		TapScreen();
+		Assert.True(F.eventWaitTimeFlag);
+		Assert.Equal("", Serif());
+		Assert.InRange(Alpha("ImageDark"), 1f, 1.05f);
+		Host.Wait(1.5f);
+		Assert.InRange(Alpha("ImageDark"), 0.4f, 0.6f);
+		Assert.InRange(Alpha("ImageWhite"), 0.45f, 0.55f);
+		Assert.Equal("", Serif());
+		Host.Wait(1f);
+		Assert.Equal(0.6f, Alpha("ImageNoise"));
+		Host.Wait(1.2f);
+		Assert.True(Alpha("ImageWhite") < 0f && Alpha("ImageDark") < 0f && Alpha("ImageNoise") == 0f);
+		Assert.Equal("またね。", Play());
 		Assert.Equal("", Serif());
 		Assert.Equal(750f, Find("PanelEventText").transform.localPosition.x);
 		Assert.True(Shown("ButtonHiraku"));
