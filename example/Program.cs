@@ -14,11 +14,18 @@ public static class Program
 		string part = args.Length > 0 ? args[0] : "";
 		if (part != "rpg" && part != "tiles")
 		{
-			Console.Error.WriteLine("usage: dotnet run --project example -- rpg|tiles");
+			Console.Error.WriteLine("usage: dotnet run --project example -- rpg|tiles [save file]");
 			return 2;
 		}
 		Host.Echo = true;
 		Host.DataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-example", part);
+		// A save file given after the part is played in a fresh folder of its own, as the game's saves.
+		if (args.Length > 1)
+		{
+			Host.DataPath = Path.Combine(Path.GetTempPath(), "game-example", Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Host.DataPath);
+			File.Copy(args[1], Path.Combine(Host.DataPath, "SaveData.txt"));
+		}
 		// The battery plug-in's readings come from the run: BATTERYLEVEL and BATTERYSTATE.
 		foreach (string reading in new[] { "BatteryLevel", "BatteryState" })
 		{

@@ -130,6 +130,8 @@ public static partial class RpgScenes
 		Transform item = Window("ItemWindow", ui);
 		m.itemWindow = item.gameObject;
 		ItemUse itemUse = Button<ItemUse>("ButtonItemUse", item, u => u.pushItemUse());
+		// Usable only once a held item is picked.
+		itemUse.GetComponent<Button>().interactable = false;
 		itemUse.useBtnMoji = Label("TextItemUse", itemUse.transform).gameObject;
 		GameObject[] itemTexts = { Ui<Image>("ItemCursol", item).gameObject, Label("TextItemName", item).gameObject, Label("TextItemSetumei", item).gameObject, Label("TextItemKosuu", item).gameObject };
 		string[] itemNames = "ばんそうこ りんご ケーキ キャンディ ドーナツ ウンチぶりぶりん はやぶさＭ８ さくとんＲガス クロノワール へそまんじゅう めぐみんフィギュア ゆかのオナラ トウガラシボール ダジャレメガネ かみなりでんち イージス コイン かいそう あしのうら めぐみんのタマゴ".Split(' ');
@@ -152,6 +154,7 @@ public static partial class RpgScenes
 		Transform magic = Window("MagicWindow", ui);
 		m.magicWindow = magic.gameObject;
 		MagicUse magicUse = Button<MagicUse>("ButtonMagicUse", magic, u => u.pushItemUse());
+		magicUse.GetComponent<Button>().interactable = false;
 		magicUse.useBtnMoji = Label("TextMagicUse", magicUse.transform).gameObject;
 		GameObject[] magicTexts = { Ui<Image>("MagicCursol", magic).gameObject, Label("TextMagicName", magic).gameObject, Label("TextMagicSetumei", magic).gameObject, Label("TextMagicCost", magic).gameObject };
 		string[] magicNames = "げんき もっとげんき すごくげんき ねむらせる どく つよさダウン まもりダウン ちりょう トイレ メロメロ つよさアップ まもりアップ ほのお こおり かみなり らいじん ふういん しらべる ほほほーい ビッグバン".Split(' ');
@@ -194,8 +197,20 @@ public static partial class RpgScenes
 			m.soubiShiteruIcons[i] = Hidden(Ui<Image>("SoubiShiteruIcon" + i, soubi));
 		}
 
-		// Key items (no script shows them) and the diary with its page arrows.
-		m.daijiWindow = Window("DaijiWindow", ui).gameObject;
+		// Key items: twenty buttons, shown while held, and the name of the one pressed (1 is the phone).
+		Transform daiji = Window("DaijiWindow", ui);
+		m.daijiWindow = daiji.gameObject;
+		GameObject[] daijiTexts = { Ui<Image>("DaijiCursol", daiji).gameObject, Label("TextDaijiName", daiji).gameObject };
+		for (int i = 0; i < 20; i++)
+		{
+			DaijiButton b = Button<DaijiButton>("DaijiButton" + i, daiji, s => s.pushItemButton());
+			b.itemNo = i;
+			b.itemName = i == 1 ? "でんわ" : "だいじなもの" + i;
+			b.cursol = daijiTexts[0];
+			b.nameDisp = daijiTexts[1];
+		}
+
+		// The diary with its page arrows.
 		Transform nikki = Window("NikkiWindow", ui);
 		m.nikkiWindow = nikki.gameObject;
 		m.nikkiTitle = Label("TextNikkiTitle", nikki).gameObject;
@@ -229,15 +244,16 @@ public static partial class RpgScenes
 			if (i > 0) phone.parsecApri[i].transform.localScale = new Vector3(0f, 0f, 1f);
 		}
 		Transform home = phone.parsecApri[0].transform;
+		Transform book = phone.parsecApri[3].transform;
+		ParsecZukan zukan = book.gameObject.AddComponent<ParsecZukan>();
 		Button("ButtonCall", home, () => phone.pushParsecIcon(2));
-		Button("ButtonZukan", home, () => phone.pushParsecIcon(3)).gameObject.AddComponent<ParsecButton>().apuriNo = 2;
+		// Opening the book counts the enemies beaten again.
+		Button("ButtonZukan", home, () => { phone.pushParsecIcon(3); zukan.zukanInit(); }).gameObject.AddComponent<ParsecButton>().apuriNo = 2;
 		Button("ButtonHonyaku", home, () => phone.pushParsecIcon(4)).gameObject.AddComponent<ParsecButton>().apuriNo = 3;
 		Button("ButtonSong", home, () => phone.pushParsecIcon(5));
 		ParsecMapPointer pointer = Ui<ParsecMapPointer>("ParsecMapPointer", home);
 		pointer.player = player;
 		m.parsecMapPointer = pointer.gameObject;
-		Transform book = phone.parsecApri[3].transform;
-		ParsecZukan zukan = book.gameObject.AddComponent<ParsecZukan>();
 		for (int i = 0; i < 7; i++) zukan.zukanIcon[i] = Ui<Image>("ZukanIcon" + i, book).gameObject;
 		zukan.zukanRate = Label("TextZukanRate", book).gameObject;
 		zukan.tekiName = Label("TextTekiName", book).gameObject;
@@ -282,6 +298,7 @@ public static partial class RpgScenes
 		Label("TextMapName", mapName.transform, m.mapName);
 		mapName.mapNameMode = mapName.destroyMode = mapName.offSwitch = true;
 		mapName.deraytime = 2f;
+		Effects(no, ui);
 	}
 
 	/// <summary>An event to examine at (x, y): tag "event", a circle to bump into, its check text and script.</summary>
@@ -357,7 +374,11 @@ public static partial class RpgScenes
 		return image.gameObject.AddComponent<ObjectFader>();
 	}
 
-	/// <summary>The enemy prefabs enemy/ene1 to ene127 with placeholder data, for the monster book and battles.</summary>
+	/// <summary>
+	/// The enemy prefabs enemy/ene1 to ene127 with placeholder data, for the monster book and battles: enemy 1,
+	/// met on every map, takes a new party three hits and hits back hard enough that a second fight needs a heal,
+	/// and its money buys one at the shop.
+	/// </summary>
 	static void Enemies()
 	{
 		for (int n = 1; n < 128; n++)
@@ -367,11 +388,11 @@ public static partial class RpgScenes
 			ene.AddComponent<ObjectFader>();
 			EnemyStatus s = ene.AddComponent<EnemyStatus>();
 			s.Name = "てき" + n;
-			s.HP = 10 * n;
+			s.HP = 30 * n;
 			s.weakPoint = n % 4;
-			s.kougeki = 15 * n;
+			s.kougeki = 40 * n;
 			s.exp = 10 * n;
-			s.gold = 10 * n;
+			s.gold = 50 * n;
 			s.dokuKiku = s.fuuinKiku = s.sleepKiku = s.onaraKiku = s.mero2Kiku = s.diffHalfKiku = s.attHalfKiku = true;
 		}
 	}

@@ -24,6 +24,7 @@ public static partial class RpgScenes
 		Host.Scene("soundtrack-a", () => Soundtrack("a"));
 		Host.Scene("soundtrack-b", () => Soundtrack("b"));
 		Host.Scene("ending", Ending);
+		Host.Scene("test", Test);
 		Enemies();
 		for (int n = 0; n < 64; n++)
 		{

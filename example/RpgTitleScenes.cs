@@ -1,4 +1,4 @@
-// The start's title scenes: first (logos, title, menu, save slots) and the sound test.
+// The start's title scenes: first (logos, title, menu, save slots), the sound test and the test scripts' scene.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,9 +46,10 @@ public static partial class RpgScenes
 		strong.onClick.AddListener(strong.gameObject.AddComponent<strongNewGame>().pushStrongStart);
 		Button("ButtonTuyoClose", tuyo, fm.pushTuyoHajiClose);
 
-		// The purchase window: the store calls kakinSeikou or kakinSippai; no store is here.
+		// The purchase window: the store calls kakinSeikou or kakinSippai; the store's stand-in always fails.
 		Transform iap = TitleWindow("iap", 0f, -1200f);
 		Button("ButtonIapClose", iap, fm.pushIapClose);
+		Button<UnityEngine.Purchasing.IAPButton>("ButtonIapBuy", iap, b => b.Purchase()).onPurchaseFailed.AddListener(fm.kakinSippai);
 		fm.seikouPanel = Ui<Image>("PanelSeikou", iap).gameObject;
 		fm.sippaiPanel = Ui<Image>("PanelSippai", iap).gameObject;
 		fm.seikouPanel.SetActive(false);
@@ -92,6 +93,13 @@ public static partial class RpgScenes
 			b.onClick.AddListener(s.pushItemButton);
 			notes[first - 1 + i] = b.gameObject;
 		}
+	}
+
+	/// <summary>The test scripts: LogTest logs the touches, test its number, and ButtonFade fades to a scene that isn't there.</summary>
+	static void Test()
+	{
+		new GameObject("TestScripts", typeof(TouchEventHandler), typeof(LogTest), typeof(test));
+		Button<FadeSample>("ButtonFade", null, f => f.FadeScene());
 	}
 
 	/// <summary>Side a holds tracks bgm1–bgm5, side b bgm6–bgm10.</summary>

@@ -51,6 +51,7 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
     public bool[] itemDispUpdate = new bool[20];
     public bool[] magicDispUpdate = new bool[20];
     public bool[] soubiDispUpdate = new bool[20];
+    public bool[] daijiDispUpdate = new bool[20];
 
     //４人目
     public string NpcName;
@@ -381,9 +382,9 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
         AllTrue(soubiDispUpdate);
     }
 
-    // No script shows the key items, so there is nothing to redraw.
     public void daijiAllDispUpdate()
     {
+        AllTrue(daijiDispUpdate);
     }
 
     static void AllTrue(bool[] flags)

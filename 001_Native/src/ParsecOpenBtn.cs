@@ -2,10 +2,16 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The phone button, placed at the cached parsecX, parsecY.
+/// The phone button, placed at the cached parsecX, parsecY; from the map's start it is shown only
+/// while the party holds the phone (daiji[1]).
 /// </summary>
 public class ParsecOpenBtn : MonoBehaviour
 {
+    void Awake()
+    {
+        ParsecButtonDisplay(CacheData.Entity.daiji[1]);
+    }
+
     void Update()
     {
         // Reapplied every frame, as ActionButton does, so changes to the cached position show at once.

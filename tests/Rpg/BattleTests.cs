@@ -52,16 +52,16 @@ public class BattleTests : RpgMapTest
 		Host.Step(10);
 		Assert.Equal("みんなの こうげき !\nてき1に 22の ダメージ !", Mes);
 		TapScreen();
-		Assert.Equal("てき1の こうげき !\nみんなは 5の ダメージを うけた !", Mes);
-		Assert.Equal(95, C.nowHp);
+		Assert.Equal("てき1の こうげき !\nみんなは 30の ダメージを うけた !", Mes);
+		Assert.Equal(70, C.nowHp);
 		TapScreen();
 		Assert.True(Shown("ButtonTatakau"));
 		Tap("ButtonTatakau");
 		TapScreen();
-		Assert.Equal("てき1を いいこにした !\nがんばったスタンプを 10こ、おこづかいを 10円 もらった !\nみんなの せいちょうが 2 に なった !", Mes);
+		Assert.Equal("てき1を いいこにした !\nがんばったスタンプを 10こ、おこづかいを 50円 もらった !\nみんなの せいちょうが 2 に なった !", Mes);
 		Assert.Equal(1, C.tekiBeat[1]);
 		Assert.Equal("みんなのせいちょう ：2\nがんばったスタンプ：10 / 20", Text("TextLevel"));
-		Assert.Equal(10, C.stGold);
+		Assert.Equal(50, C.stGold);
 		TapScreen();
 		Assert.Equal(BattleManager.BattleMode.Noraml, B.battleMode);
 		Assert.False(Shown("BattleWindow"));
@@ -89,7 +89,7 @@ public class BattleTests : RpgMapTest
 		Assert.False(Shown("ItemWindow") || Shown("ButtonTojiru") || Shown("ButtonTatakau"));
 		Assert.Equal(0.8f, Alpha("ImageWhite"));
 		TapScreen();
-		Assert.Equal(65, C.nowHp);
+		Assert.Equal(40, C.nowHp);
 		TapScreen();
 		Assert.True(Shown("ButtonTatakau"));
 		Assert.False(B.battleItemTukatta);
@@ -108,6 +108,9 @@ public class BattleTests : RpgMapTest
 		C.magic[3] = true;
 		Encounter();
 		Tap("ButtonBattleMahou");
+		// No spell picked yet: the use button does nothing.
+		Tap("ButtonMagicUse");
+		Assert.Equal(30, C.nowMp);
 		Tap("MagicButton3");
 		Tap("ButtonMagicUse");
 		Assert.Equal(25, C.nowMp);

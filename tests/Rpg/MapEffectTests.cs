@@ -37,55 +37,41 @@ public class MapEffectTests : RpgMapTest
 	public void ScreenEffectsAndSmallSceneScriptsRunAsPlaced()
 	{
 		C.daiji[5] = true;
-		MapManager m = Map();
+		MapManager m = Map(1);
+		// Map 1's effects: the dancer steps up on the first beat, the boss flies its figure of eight, the puff is
+		// there until its particles end, the key item 5 darkens the screen, the sparkles wait for flag 300.
+		Host.Wait(0.5f);
+		Assert.InRange(Find("Mikuri").transform.position.y, 30.01f, 30.99f);
+		float t = Time.time;
+		Assert.Equal(new Vector3(Mathf.Cos(t * 2f) * 4f + 10f, Mathf.Sin(t * 4f) * 4f / 3f + 20f, 0f), Find("Lasbos").transform.position);
+		Assert.True(Shown("ParticlePuff"));
+		Assert.Equal(180f / 255f, Alpha("ImageKuraihosi"));
+		ParticleSystem sparkle = Find("ParticleApple").GetComponent<ParticleSystem>();
+		Assert.False(sparkle.IsAlive(true));
+		C.gameFlag[300] = true;
+		Host.Step();
+		Assert.True(sparkle.IsAlive(true));
 		// The map's name fades out once and is not shown again.
 		Assert.True(Shown("ImageMapName"));
-		Host.Wait(4.5f);
+		Host.Wait(4f);
 		Assert.True(!Shown("ImageMapName") && C.gameFlag[397]);
-		m.darkIn(0.5f);
-		Host.Wait(1.1f);
-		Assert.InRange(Alpha("ImageDark"), 0.5f, 0.52f);
-		m.darkOut(0.5f);
-		Host.Wait(1.1f);
-		Assert.True(Alpha("ImageDark") < 0f);
+		Assert.False(Shown("ParticlePuff"));
 
 		Transform ui = m.canvasUI.transform;
-		Image dark = RpgScenes.Ui<Image>("Kuraihosi", ui);
-		dark.gameObject.AddComponent<kuraihosiScreen>();
-		var switcher = new GameObject("Sparkle", typeof(ParticleSystem)).AddComponent<ParticleSwitcher>();
-		switcher.GetComponent<ParticleSystem>().Stop();
-		switcher.onFlag = 300;
-		new GameObject("Puff", typeof(ParticleSystem)).AddComponent<ParticleDestroyer>().killTime = 1f;
 		var damage = RpgScenes.Ui<Text>("Damage", ui).gameObject.AddComponent<TextDamage>();
 		damage.damage = 37;
-		var dancer = new GameObject("Mikuri").AddComponent<mikuridance>();
-		dancer.step = new int[210];
-		dancer.step[0] = 1;
-		var boss = new GameObject("Lasbos").AddComponent<lasbosmove>();
 		var song = RpgScenes.Ui<Text>("Lyrics", ui).gameObject.AddComponent<lyrics>();
 		song.kashi = new[] { "a", "b" };
-		var graphic = m.eventGraphic.GetComponent<EventGraphic>();
-		graphic.eventGraphic = new[] { new Sprite(), new Sprite() };
 		var shaken = new GameObject("Shaken");
 		new GameObject("Shaker").AddComponent<ObjectShaker>().Shake(shaken);
 		Host.Step(2);
-		Assert.Equal(180f / 255f, dark.color.a);
-		Assert.False(switcher.GetComponent<ParticleSystem>().IsAlive(true));
-		C.gameFlag[300] = true;
-		Host.Step();
-		Assert.True(switcher.GetComponent<ParticleSystem>().IsAlive(true));
 		Assert.Equal("37", damage.GetComponent<Text>().text);
 		Assert.NotEqual(Vector3.zero, shaken.transform.position);
-		float t = Time.time;
-		Assert.Equal(new Vector3(Mathf.Cos(t * 2f) * 4f, Mathf.Sin(t * 4f) * 4f / 3f - 150f, 0f), boss.transform.localPosition);
 		song.lyricDisp(1);
 		Assert.Equal("b", song.GetComponent<Text>().text);
-		graphic.ChangeStateToHold(1);
-		Assert.Same(graphic.eventGraphic[1], m.eventGraphic.GetComponent<Image>().sprite);
 		Host.Wait(1.7f);
-		Assert.True(!Shown("Puff") && !Shown("Damage"));
+		Assert.False(Shown("Damage"));
 		Assert.Equal(Vector3.zero, shaken.transform.position);
-		Assert.Equal(1f, dancer.transform.position.y, 3);
 
 		// The enemy panel drops behind the status menu while it is open.
 		Transform teki = Find("TekiObjPanel").transform;

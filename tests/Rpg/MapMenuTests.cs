@@ -166,6 +166,19 @@ public class MapMenuTests : RpgMapTest
 	}
 
 	[Fact]
+	public void TheKeyItemWindowShowsOnlyTheKeyItemsHeld()
+	{
+		C.daiji[1] = C.daiji[5] = true;
+		Map();
+		OpenMenu("Daiji");
+		Assert.True(Shown("DaijiWindow"));
+		Assert.True(Find("DaijiButton1").GetComponent<Image>().enabled && Find("DaijiButton5").GetComponent<Image>().enabled);
+		Assert.False(Find("DaijiButton0").GetComponent<Image>().enabled || Find("DaijiButton2").GetComponent<Button>().enabled);
+		Tap("DaijiButton1");
+		Assert.Equal("でんわ", Text("TextDaijiName"));
+	}
+
+	[Fact]
 	public void TheDiaryOpensAtANewGamesPageAndAtTheLastPageAndItsArrowsTurnPages()
 	{
 		Map();
@@ -193,12 +206,14 @@ public class MapMenuTests : RpgMapTest
 	[Fact]
 	public void ThePhoneOpensItsMonsterBookShowsBeatenAndUnknownEnemiesAndCloses()
 	{
+		C.daiji[1] = true;
 		C.apuriFlag[2] = true;
 		C.tekiBeat[5] = 2;
-		C.tekiBeat[1] = 1;
 		C.gameVars[4] = 5;
 		C.tpX = 8f;
 		Map();
+		// Beaten on this map: opening the book counts it.
+		C.tekiBeat[1] = 1;
 		Tap("ButtonParsec");
 		Host.Wait(0.3f);
 		Assert.True(F.parsecMode && !F.idouDekiru && !Shown("ButtonHiraku"));
@@ -210,7 +225,7 @@ public class MapMenuTests : RpgMapTest
 		Assert.Equal(Vector3.one, Find("ParsecApri3").transform.localScale);
 		Assert.Equal("5/127(1.57%)", Text("TextZukanRate"));
 		Assert.Equal("てき5", Text("TextTekiName"));
-		Assert.Equal("げんき：50くらい\nじゃくてん：ほのお\nいいこにしたかず：2", Text("TextTekiData"));
+		Assert.Equal("げんき：150くらい\nじゃくてん：ほのお\nいいこにしたかず：2", Text("TextTekiData"));
 		Assert.Equal("ene5(Clone)", Find("ZukanBg").transform.GetChild(0).name);
 		Tap("ButtonZukanNext");
 		Assert.Equal("???", Text("TextTekiName"));

@@ -81,6 +81,8 @@ public class MapTests : RpgMapTest
 		Assert.True(Find("ToileIcon1").GetComponent<Blinker>().enabled && Shown("KazeIcon0") && !Shown("ToileIcon0"));
 		Assert.True(m.toileStatDisp[1].activeSelf && m.kazeStatDisp[0].activeSelf && m.dokuStatDisp[2].activeSelf);
 		Assert.True(Shown("ButtonHiraku") && F.idouDekiru);
+		// No phone held: its button is hidden from the map's start.
+		Assert.False(Find("ButtonParsec").GetComponent<Button>().enabled);
 		Assert.Equal("マップ3", SaveData.GetString("NOW_MAP_NAME_11", null));
 
 		// A loaded game with nowBgm 0 fades the music out and is not autosaved.

@@ -182,11 +182,12 @@ public class TitleTests : RpgMapTest
 		Assert.False(Banner().hidden);
 		Assert.Equal(0, SaveData.GetInt("AD_OFF", 0));
 
-		var fm = (FirstManager)Object.FindObjectOfType(typeof(FirstManager));
-		fm.kakinSippai();
+		// With no store, a purchase fails.
+		Tap("ButtonIapBuy");
 		Assert.True(Shown("iap/PanelSippai"));
 		Assert.False(Banner().hidden);
-		fm.kakinSeikou();
+		Assert.Equal(0, SaveData.GetInt("AD_OFF", 0));
+		((FirstManager)Object.FindObjectOfType(typeof(FirstManager))).kakinSeikou();
 		Assert.True(Shown("iap/PanelSeikou"));
 		Assert.True(Banner().hidden && Banner().paused);
 		Assert.False(Shown("ButtonIap"));
@@ -248,8 +249,8 @@ public class TitleTests : RpgMapTest
 	public void SmallTestScriptsLogPressesFadeToScene1AndLogTheirNumber()
 	{
 		Boot(1f);
-		new GameObject("TestScripts", typeof(TouchEventHandler), typeof(LogTest), typeof(test));
-		Host.Step();
+		SceneManager.LoadScene("test");
+		Host.Step(2);
 		Host.MouseDown(Vector3.zero);
 		Host.Step();
 		Host.MouseUp(Vector3.zero);
@@ -258,11 +259,11 @@ public class TitleTests : RpgMapTest
 		Assert.Contains("タップされた！", Host.Log);
 		Assert.Contains("タップ終わった！", Host.Log);
 
-		new GameObject("FadeSample").AddComponent<FadeSample>().FadeScene();
+		Tap("ButtonFade");
 		Host.Wait(1f);
 		Assert.True(Find("Managers/FadeImage").GetComponent<Image>().color.a > 0.4f);
 		Host.Wait(1.1f);
 		Assert.Contains(Host.Log, l => l.Contains("Scene 'Scene1' couldn't be loaded"));
-		Assert.NotNull(Find("FirstManager"));
+		Assert.NotNull(Find("ButtonFade"));
 	}
 }

@@ -86,7 +86,8 @@ namespace UnityEngine
 
 		/// <summary>
 		/// What the screen and the speakers would give of the object and its active children, a line each: its world
-		/// position (and turn), its pictures' sprites and alpha, its light's range, its animator's parameters and its sounds.
+		/// position (and turn), its pictures' sprites and alpha, its light's range, its animator's parameters, its sounds
+		/// and particles.
 		/// </summary>
 		public static string Describe(GameObject go, string indent = "")
 		{
@@ -101,6 +102,7 @@ namespace UnityEngine
 				else if (c is Light l) parts.Add(string.Format(CultureInfo.InvariantCulture, "light range {0:0.##}", l.range));
 				else if (c is Animator a) parts.Add("animator " + string.Join(" ", a.Parameters.Select(x => x.Key + "=" + x.Value)));
 				else if (c is AudioSource s) parts.Add("audio " + s.clip?.name + (s.isPlaying ? " playing" : " stopped"));
+				else if (c is ParticleSystem ps) parts.Add("particles " + (ps.IsAlive(false) ? "playing" : "stopped"));
 			}
 			string text = indent + go.name + ": " + string.Join(", ", parts);
 			foreach (Transform t in go.transform.children) if (t.gameObject.activeSelf) text += "\n" + Describe(t.gameObject, indent + "  ");
