@@ -57,7 +57,7 @@ public static class Program
 					Host.Step();
 					Host.MouseUp(point);
 				}
-				else if (!Host.Tap(rest)) Console.WriteLine("? no active object " + rest);
+				else if (!Host.Tap(rest)) Console.WriteLine("? the tap does not reach " + rest + " (not active, or it lets taps through)");
 				Host.Step();
 				break;
 			case "wait":
@@ -80,7 +80,8 @@ public static class Program
 			case "show":
 				GameObject go = GameObject.Find(rest);
 				Text text = go == null ? null : go.GetComponentInChildren<Text>();
-				Console.WriteLine(go == null ? "? no active object " + rest : text == null ? Host.Describe(go) : text.text);
+				Nostalgia.CellObject cell = go == null ? null : go.GetComponent<Nostalgia.CellObject>();
+				Console.WriteLine(go == null ? "? no active object " + rest : text != null ? text.text : Host.Describe(go) + (cell != null ? ", tile " + cell.cell.tile?.name : ""));
 				break;
 			case "slide":
 				Slider slider = GameObject.Find(string.Join(" ", w, 1, w.Length - 2))?.GetComponent<Slider>();

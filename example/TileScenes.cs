@@ -51,7 +51,7 @@ public static class TileScenes
 		Host.Start(SceneName, typeof(Map).Assembly);
 	}
 
-	/// <summary>Registers the prefabs (stages, broken block, dust, dead particle) and the scene.</summary>
+	/// <summary>Registers the prefabs (stages, broken block, dust, moving floor, dead particle) and the scene.</summary>
 	public static void Register()
 	{
 		TileSet set = Tiles();
@@ -64,6 +64,14 @@ public static class TileScenes
 		Child("DeadArea", stage1.transform, new Vector3(18f, -2f), new Vector2(36f, 1f)).gameObject.AddComponent<DeadArea>();
 		var info = Child("Info", stage1.transform, new Vector3(6.5f, 1.5f), new Vector2(1f, 1f)).gameObject.AddComponent<InfoTrigger>();
 		info.defaultInfo = "Submit at a door opens it.";
+		var lamp = Child("Lamp", stage1.transform, new Vector3(8.5f, 3f)).gameObject.AddComponent<BlinkLight>();
+		lamp.GetComponent<Light>().range = 3f;
+		lamp.duration = 0.5f;
+		Child("Fan", stage1.transform, new Vector3(2.5f, 5f)).gameObject.AddComponent<RotateObject>().speed = 90f;
+		Child("Emitter", stage1.transform, new Vector3(12.5f, 9f)).gameObject.AddComponent<Emitter>().prefab = MoveFloor();
+		var trap = Child("Switch", stage1.transform, new Vector3(7f, 1.1f), new Vector2(0.5f, 0.2f)).gameObject.AddComponent<TrapSwitch>();
+		trap.GetComponent<BoxCollider2D>().isTrigger = false;
+		trap.switchEvent.AddListener(stage1.doors[0].GetComponent<Door>().OnOpen);
 		var dead = Host.Prefab("DeadParticle").AddComponent<DeadParticle>();
 		Host.Scene(SceneName, () => Scene(stage1, dead.gameObject));
 	}
@@ -122,6 +130,15 @@ public static class TileScenes
 		}
 		root.AddComponent<BrokenBlockController>().clip = Clip("break");
 		return root;
+	}
+
+	/// <summary>A floor that the emitter drops: it falls from the emitter and vanishes 4 units below.</summary>
+	static GameObject MoveFloor()
+	{
+		GameObject floor = Host.Prefab("MoveFloor");
+		floor.AddComponent<Rigidbody2D>();
+		floor.AddComponent<MoveFloor>().bounds = new Bounds(new Vector3(0f, -2f), new Vector3(1f, 4f));
+		return floor;
 	}
 
 	static Stage Stage(string name, TileSet set, string[] rows, Color color)
@@ -210,6 +227,7 @@ public static class TileScenes
 
 		var info = RpgScenes.Ui<InfoBoard>("InfoBoard", canvas);
 		info.window = RpgScenes.Ui<Image>("Window", info.transform).gameObject;
+		info.window.AddComponent<UIIgnoreRaycast>();
 		info.icon = RpgScenes.Ui<Image>("Icon", info.window.transform);
 		info.text = RpgScenes.Label("Text", info.window.transform);
 		info.window.SetActive(false);

@@ -262,19 +262,13 @@ public class TileExampleTests : HostTest
 	public void EmitterSpawnsMovingFloorsThatLeaveTheirArea()
 	{
 		Play();
-		var floor = Host.Prefab("Floor");
-		floor.AddComponent<Rigidbody2D>();
-		floor.AddComponent<MoveFloor>().bounds = new Bounds(Vector3.zero, new Vector3(4f, 4f));
-		var emitter = new GameObject("Emitter").AddComponent<Emitter>();
-		emitter.transform.position = new Vector3(5f, 5f);
-		emitter.prefab = floor;
-		emitter.interval = 1f;
+		const string floor = "StageManager/Stage1(Clone)/MoveFloor(Clone)";
 		Host.Wait(0.2f);
-		Assert.InRange(GameObject.Find("Floor(Clone)").transform.position.y, 3.9f, 4.2f);
-		Host.Wait(0.3f);
-		Assert.Null(GameObject.Find("Floor(Clone)"));
-		Host.Wait(0.6f);
-		Assert.NotNull(GameObject.Find("Floor(Clone)"));
+		At(12.5f, 8f, GameObject.Find(floor).transform.position);
+		Host.Wait(0.7f);
+		Assert.Null(GameObject.Find(floor));
+		Host.Wait(1.2f);
+		Assert.InRange(GameObject.Find(floor).transform.position.y, 8f, 9f);
 	}
 
 	[Fact]
@@ -283,12 +277,8 @@ public class TileExampleTests : HostTest
 		Play();
 		var block = (GameObject)Object.Instantiate(Resources.Load("BrokenBlock"), Vector3.zero, Quaternion.identity);
 		Object.Instantiate(Resources.Load("Dust"), Vector3.zero, Quaternion.identity);
-		var light = new GameObject("Light").AddComponent<BlinkLight>().GetComponent<Light>();
-		var rotate = new GameObject("Rotate").AddComponent<RotateObject>();
-		var trap = new GameObject("Switch", typeof(BoxCollider2D)).AddComponent<TrapSwitch>();
-		int switched = 0;
-		trap.switchEvent.AddListener(() => switched++);
-		trap.transform.position = player.transform.position + new Vector3(0.5f, 0.5f);
+		var light = GameObject.Find("StageManager/Stage1(Clone)/Lamp").GetComponent<Light>();
+		var fan = GameObject.Find("StageManager/Stage1(Clone)/Fan").transform;
 		AudioUtility.PlayClipAtPoint(null, Vector3.zero, 1f);
 		Assert.Contains("ERROR Clip cannot be null.", Host.Log);
 		Host.Wait(0.2f);
@@ -296,14 +286,23 @@ public class TileExampleTests : HostTest
 		var pieces = block.GetComponentsInChildren<Rigidbody2D>();
 		Assert.True(pieces[0].velocity.x < 0f && pieces[1].velocity.x > 0f && pieces[2].velocity.y > pieces[0].velocity.y);
 		Assert.NotNull(GameObject.Find("Dust(Clone)"));
-		Assert.Equal(1, switched);
+		float range = light.range;
+		Quaternion turn = fan.rotation;
 		Host.Wait(1f);
 		Assert.Null(GameObject.Find("Dust(Clone)"));
 		Assert.Null(GameObject.Find("One shot audio"));
-		Assert.InRange(light.range, 8f, 9.9f);
-		At(0.978f, 0.208f, rotate.transform.rotation * new Vector3(1f, 0f, 0f));
+		Assert.InRange(light.range, 2.4f, 3f);
+		Assert.NotEqual(range, light.range, 2);
+		At(0f, 1f, Quaternion.Inverse(turn) * fan.rotation * new Vector3(1f, 0f, 0f));
 		Host.Wait(2f);
 		Assert.False(block);
-		Assert.False(new GameObject().AddComponent<UIIgnoreRaycast>().IsRaycastLocationValid(Vector2.zero, null));
+
+		Put(6.2f, 1f);
+		Assert.NotNull(GameObject.Find("Canvas/InfoBoard/Window"));
+		Assert.False(Host.Tap("Canvas/InfoBoard/Window"));
+		Assert.Equal("door", TileAt(8, 1));
+		Host.Axis("Horizontal", 1f);
+		Host.Wait(0.2f);
+		Assert.Equal("door-open", TileAt(8, 1));
 	}
 }

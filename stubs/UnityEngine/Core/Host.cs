@@ -67,11 +67,16 @@ namespace UnityEngine
 			Input.mouseUp[0] = true;
 		}
 
-		/// <summary>A tap on the named active object: its Button and its pointer-click handlers. False when no such object is active.</summary>
+		/// <summary>
+		/// A tap on the named active object: its Button and its pointer-click handlers. False when no such object is active
+		/// or a raycast filter on it or a parent lets the tap through.
+		/// </summary>
 		public static bool Tap(string name)
 		{
 			GameObject go = GameObject.Find(name);
 			if (go == null) return false;
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (t.GetComponents<ICanvasRaycastFilter>().Any(f => !f.IsRaycastLocationValid(Vector2.zero, Camera.main))) return false;
 			try
 			{
 				go.GetComponent<Button>()?.Tap();

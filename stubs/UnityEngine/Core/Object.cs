@@ -144,7 +144,9 @@ namespace UnityEngine
 
 		static object CopyValue(object v, Dictionary<object, object> map, int depth, bool engine)
 		{
-			if (v == null || v is string || v is Delegate) return v;
+			if (v == null || v is string) return v;
+			// A listener on an object inside the copied hierarchy is pointed at the copy, as Unity does with UnityEvents.
+			if (v is Delegate d) return Delegate.Combine(d.GetInvocationList().Select(c => c.Target is Object o && map.ContainsKey(o) ? Delegate.CreateDelegate(c.GetType(), map[o], c.Method) : c).ToArray());
 			Type t = v.GetType();
 			if (t.IsValueType) return v;
 			if (v is Object)
