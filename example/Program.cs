@@ -56,10 +56,10 @@ public static class Program
 		switch (w[0])
 		{
 			case "tap":
-				float x, y;
+				float x = 0f, y = 0f;
 				if (w.Length == 1 || w.Length == 3 && float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) && float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
 				{
-					Vector3 point = w.Length == 1 ? Vector3.zero : new Vector3(F(w[1]), F(w[2]));
+					Vector3 point = new Vector3(x, y);
 					Host.MouseDown(point);
 					Host.Step();
 					Host.MouseUp(point);
@@ -91,8 +91,9 @@ public static class Program
 				Console.WriteLine(go == null ? "? no active object " + rest : text != null ? text.text : Host.Describe(go) + (cell != null ? ", tile " + cell.cell.tile?.name : ""));
 				break;
 			case "slide":
-				Slider slider = GameObject.Find(string.Join(" ", w, 1, w.Length - 2))?.GetComponent<Slider>();
-				if (slider == null) Console.WriteLine("? no active slider " + string.Join(" ", w, 1, w.Length - 2));
+				string sliderName = string.Join(" ", w, 1, w.Length - 2);
+				Slider slider = GameObject.Find(sliderName)?.GetComponent<Slider>();
+				if (slider == null) Console.WriteLine("? no active slider " + sliderName);
 				else slider.value = F(w[w.Length - 1]);
 				Host.Step();
 				break;
