@@ -243,7 +243,7 @@ public class FlagManager : SingletonMonoBehaviour<FlagManager>
     // The alpha after a screen's marker: one digit in tenths, or 1 when no digit follows.
     static float Alpha(string txt, ref int i)
     {
-        if (i + 1 < txt.Length && char.IsAsciiDigit(txt[i + 1]))
+        if (i + 1 < txt.Length && char.IsDigit(txt[i + 1]))
         {
             i++;
             return (txt[i] - '0') / 10f;

@@ -226,7 +226,9 @@ public class MapMenuTests : RpgMapTest
 		Assert.Equal("5/127(1.57%)", Text("TextZukanRate"));
 		Assert.Equal("てき5", Text("TextTekiName"));
 		Assert.Equal("げんき：150くらい\nじゃくてん：ほのお\nいいこにしたかず：2", Text("TextTekiData"));
-		Assert.Equal("ene5(Clone)", Find("ZukanBg").transform.GetChild(0).name);
+		Transform enemy = Find("ZukanBg").transform.GetChild(0);
+		Assert.Equal("ene5(Clone)", enemy.name);
+		Assert.False(float.IsNaN(enemy.position.y));
 		Tap("ButtonZukanNext");
 		Assert.Equal("???", Text("TextTekiName"));
 		Tap("ButtonZukanPrev");

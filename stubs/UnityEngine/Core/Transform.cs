@@ -43,8 +43,10 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = Quaternion.Inverse(localRotation) * ((_parent == null ? p : _parent.InverseTransformPoint(p)) - localPosition);
-			return new Vector3(q.x / localScale.x, q.y / localScale.y, q.z / localScale.z);
+			return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
 		}
+		// As in Unity, the inverse of a zero scale is zero.
+		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public Transform parent { get { return _parent; } set { SetParent(value); } }
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
@@ -62,7 +64,7 @@ namespace UnityEngine
 				position = pos;
 				rotation = rot;
 				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-				localScale = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+				localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
 			}
 			Engine.ActiveChanged(go, was);
 		}
