@@ -21,13 +21,12 @@ public class LoadUse : MonoBehaviour {
       SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se14", 0.6f);
       return;
     }
-    base.gameObject.SetActive(false);
-    // The button is hidden before this check, so clearing an item error consumes the press without
-    // loading.
+    // While an item error is up, the press only clears it, and the button stays.
     if (SingletonMonoBehaviour<FlagManager>.Instance.itemErrorMode) {
       SingletonMonoBehaviour<FlagManager>.Instance.itemErrorKaijo();
       return;
     }
+    base.gameObject.SetActive(false);
     this.sNo = SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[1];
     CacheData.Entity.nowMapName = SaveData.GetString("NOW_MAP_NAME_" + this.sNo, string.Empty);
     CacheData.Entity.nowMapNo = SaveData.GetInt("NOW_MAP_NO_" + this.sNo, 0);

@@ -17,15 +17,15 @@ public class NowClock : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Time is read three times, so at a second or minute boundary the parts can come from
-	/// different moments.
+	/// Time is read once, so the parts always come from the same moment.
 	/// </summary>
 	void Update()
 	{
 	    //DateTimeオブジェクトを作成
-	    datetimeStrHour = System.DateTime.Now.Hour.ToString("00");
-	    datetimeStrMinute = System.DateTime.Now.Minute.ToString( "00" );
-	    datetimeStrSecond = System.DateTime.Now.Second.ToString( "00" );
+	    System.DateTime now = System.DateTime.Now;
+	    datetimeStrHour = now.Hour.ToString("00");
+	    datetimeStrMinute = now.Minute.ToString( "00" );
+	    datetimeStrSecond = now.Second.ToString( "00" );
 
 	    if (parsecMode){
 	    	nowClock.text =  datetimeStrHour + ":" + datetimeStrMinute + ":" + datetimeStrSecond ;

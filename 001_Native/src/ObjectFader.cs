@@ -42,12 +42,17 @@ public class ObjectFader : MonoBehaviour
         }
 
         
-        // Map 2 with flag 377 starts invisible; it reads image, so this object must not use
-        // textMode.
+        // Map 2 with flag 377 starts invisible, in text mode as well.
         if (CacheData.Entity.nowMapNo == 2 && CacheData.Entity.gameFlag[377]){  // 商店に入った時に青年いたら隠す
-			Color col = image.color;
-            col.a = 0.0f; // アルファ操作
-            image.color = col;
+            if (textMode){
+                Color col = text.color;
+                col.a = 0.0f;
+                text.color = col;
+            }else{
+                Color col = image.color;
+                col.a = 0.0f; // アルファ操作
+                image.color = col;
+            }
         }
 
 

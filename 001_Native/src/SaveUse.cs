@@ -44,12 +44,13 @@ public class SaveUse : MonoBehaviour {
   public static string writeSlot (int sNo) {
       // Zero-padded fields give a fixed-width stamp, for example 2024/03/07  09:05:02, matching
       // the placeholder shown for empty slots.
-      string sDate = System.DateTime.Now.Year.ToString("0000") + "/";
-      sDate += System.DateTime.Now.Month.ToString("00") + "/";
-      sDate += System.DateTime.Now.Day.ToString("00") + "  ";
-      sDate += System.DateTime.Now.Hour.ToString("00") + ":";
-      sDate += System.DateTime.Now.Minute.ToString("00") + ":";
-      sDate += System.DateTime.Now.Second.ToString("00");
+      System.DateTime now = System.DateTime.Now;
+      string sDate = now.Year.ToString("0000") + "/";
+      sDate += now.Month.ToString("00") + "/";
+      sDate += now.Day.ToString("00") + "  ";
+      sDate += now.Hour.ToString("00") + ":";
+      sDate += now.Minute.ToString("00") + ":";
+      sDate += now.Second.ToString("00");
       SaveData.SetString("SAVE_DATE_" + sNo, sDate);
       SaveData.SetString("NOW_MAP_NAME_" + sNo, CacheData.Entity.nowMapName);
       SaveData.SetInt("NOW_MAP_NO_" + sNo, CacheData.Entity.nowMapNo);

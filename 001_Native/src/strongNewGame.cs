@@ -22,11 +22,11 @@ public class strongNewGame : MonoBehaviour {
 		if(s == "no"){
 			SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se14",0.6f);
 		}else{
-			gameObject.SetActive(false);
 			// While an error message is up, this press only dismisses it.
 			if (SingletonMonoBehaviour<FlagManager>.Instance.itemErrorMode == true) {
 				SingletonMonoBehaviour<FlagManager>.Instance.itemErrorKaijo();
 			} else {
+				gameObject.SetActive(false);
 				sNo = SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[7];
 				sNo -= 10;
 				// Refresh runs first, so only the values read below come from the slot.

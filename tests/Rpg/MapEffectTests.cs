@@ -34,6 +34,17 @@ public class MapEffectTests : RpgMapTest
 	}
 
 	[Fact]
+	public void TheEndingsTextsFadeInAfterMap2WithFlag377()
+	{
+		C.nowMapNo = 2;
+		C.gameFlag[377] = true;
+		RpgScenes.Register();
+		Host.Start("ending", typeof(MapManager).Assembly);
+		Host.Wait(333.5f);
+		Assert.True(Alpha("TextOshimai") >= 1f);
+	}
+
+	[Fact]
 	public void ScreenEffectsAndSmallSceneScriptsRunAsPlaced()
 	{
 		C.daiji[5] = true;
