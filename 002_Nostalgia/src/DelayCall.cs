@@ -47,10 +47,10 @@ namespace Nostalgia
 		{
 			if (_DelayCall != null)
 			{
-				_DelayCall();
-				// Cleared after invoking, so callbacks added during the call are dropped instead
-				// of running next frame.
+				// Cleared before invoking, so callbacks added during the call run next frame.
+				var delayCall = _DelayCall;
 				_DelayCall = null;
+				delayCall();
 			}
 		}
 	}

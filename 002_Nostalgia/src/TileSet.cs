@@ -91,9 +91,8 @@ namespace Nostalgia {
       for (var i=0; i<count; i++) {
         var scell = stamp.cells[i];
         var tileId = -1;
-        // Only tiles from another set are mapped by index; a tile already in this set keeps tileId
-        // at -1 and so is cleared.
-        if (scell.tile != null && scell.tile.tileSet != this) {
+        // Each tile is mapped by its index in its own set, as for cells.
+        if (scell.tile != null) {
           tileId = scell.tile.tileSet._Tiles.IndexOf(scell.tile);
         }
         if (0<=tileId && tileId<_Tiles.Count) {

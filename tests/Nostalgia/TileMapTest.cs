@@ -89,7 +89,8 @@ public class TileMapTest : HostTest
 		Assert.Equal(256, map.cellCount);
 		Assert.Same(plain, map.GetTile(P(15, 15)));
 		Assert.Same(auto, map.GetTile(P(2, 2)));
-		// A region that already holds the tile ends.
+		// A region that already holds the tile ends, with or without auto-tiling.
+		Assert.False(map.BucketTile(P(0, 0), plain, 0, false, false));
 		map.BucketTile(P(2, 2), auto, 0, true, false);
 		Assert.Equal(new[] { 0, 3, 0, 3 }, Parts(map.GetCell(P(3, 2))));
 
@@ -425,15 +426,18 @@ public class TileMapTest : HostTest
 	public void TileSetsAndSwitchingTheMapsSet()
 	{
 		var map = NewMap();
+		var other = NewSet(2);
 		Put(map, P(0, 0), plain);
 		Put(map, P(1, 0), rect);
-		var stamp = map.CreateStamp(P(0, 0), 2, 1);
-		var other = NewSet(2);
+		Put(map, P(2, 0), other.GetTile(0));
+		var stamp = map.CreateStamp(P(0, 0), 3, 1);
 		map.tileSet = other;
 		Assert.Same(other.GetTile(1), map.GetTile(P(0, 0)));
 		Assert.Null(map.GetTile(P(1, 0)));
 		Assert.Same(other.GetTile(1), stamp.cells[0].tile);
 		Assert.Null(stamp.cells[1].tile);
+		// A tile already in the new set is kept.
+		Assert.Same(other.GetTile(0), stamp.cells[2].tile);
 		// Cells left without a tile are put and re-tiled around.
 		map.PutStamp(P(5, 5), stamp, true, false);
 		Put(map, P(6, 6), other.GetTile(0));

@@ -200,6 +200,16 @@ public class TileExampleTests : HostTest
 		Assert.True(music.isPlaying);
 		Assert.Equal(0.1f, music.volume);
 		Assert.Equal(1f, Time.timeScale);
+
+		// A door that is not a map cell leads on as well.
+		var back = new GameObject("Back", typeof(BoxCollider2D)).AddComponent<Door>();
+		back.GetComponent<BoxCollider2D>().isTrigger = true;
+		back.transform.position = new Vector3(8.5f, 1.5f);
+		back.stage = stage.doors[0].GetComponent<Door>().stage;
+		Put(8.5f, 1f, 0.1f);
+		Host.Press("Submit");
+		Host.Wait(2.1f);
+		Assert.Equal("Stage1(Clone)", Manager.currentStage.name);
 	}
 
 	[Fact]

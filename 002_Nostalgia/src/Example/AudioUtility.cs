@@ -4,7 +4,7 @@ namespace Nostalgia.Example {
   public static class AudioUtility {
     /// <summary>
     /// Plays a 2D one-shot clip; the temporary object is destroyed after the clip's length scaled
-    /// by timeScale.
+    /// by timeScale, taken as at least 0.01 so that a sound played while paused is not cut off.
     /// </summary>
     public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) {
       if (clip == null) {
@@ -21,7 +21,7 @@ namespace Nostalgia.Example {
       // listener.
       audioSource.spatialBlend = 0.0f;
       audioSource.Play();
-      Object.Destroy(gameObject, clip.length * Time.timeScale);
+      Object.Destroy(gameObject, clip.length * Mathf.Max(Time.timeScale, 0.01f));
     }
   }
 }

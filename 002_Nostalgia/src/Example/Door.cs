@@ -36,7 +36,8 @@ namespace Nostalgia.Example {
       _On = false;
     }
     public void OnOpen() {
-      _CellObject.SetTile(_OpenTile, 0, _CellObject.cell.tilePos);
+      if (_CellObject != null)
+        _CellObject.SetTile(_OpenTile, 0, _CellObject.cell.tilePos);
     }
     void Update() {
       if (_On && Input.GetButtonDown("Submit")) {

@@ -91,7 +91,8 @@ namespace Nostalgia.Example
         return;
       if (!_On)
         return;
-      _CellObject.SetTile(_OffTile);
+      if (_OnTile != null)
+        _CellObject.SetTile(_OffTile);
       _On = false;
     }
 

@@ -89,7 +89,6 @@ namespace Nostalgia.Example
 				player.ClearGround();
 				InfoBoard.Close();
 			}
-			currentStagePrefab = stage;
 			if(stage != null)
 			{
 				currentStage = Instantiate(stage);
@@ -120,6 +119,8 @@ namespace Nostalgia.Example
 			{
 				return;
 			}
+			currentStagePrefab = stage;
+			currentPos = pos;
 			StartCoroutine(ChangeStageCoroutine(stage,pos));
 		}
 

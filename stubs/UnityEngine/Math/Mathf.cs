@@ -17,6 +17,7 @@ namespace UnityEngine
 		public static float Sign(float f) => f >= 0F ? 1F : -1F;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
+		public static float Max(float a, float b) => a > b ? a : b;
 
 		/// <summary>Does not throw when min > max: below min gives min, otherwise above max gives max.</summary>
 		public static float Clamp(float value, float min, float max)
