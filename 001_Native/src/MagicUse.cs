@@ -57,7 +57,7 @@ public class MagicUse : MonoBehaviour {
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
 					SingletonMonoBehaviour<FlagManager>.Instance.whiteFlash();
 					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se27", 1.0f);
-					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == 0) { //戦闘モードが0だったら回復
+					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == BattleManager.BattleMode.Noraml) { //戦闘モードが0だったら回復
 						// Outside battle the amount is 80, or 100 once gameFlag[202] is set.
 						kaifukuryo_i = 80;
 						if (CacheData.Entity.gameFlag[202]) { //しれんよろこびのたねもちをすまし
@@ -83,7 +83,7 @@ public class MagicUse : MonoBehaviour {
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
 					SingletonMonoBehaviour<FlagManager>.Instance.whiteFlash();
 					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se27", 1.0f);
-					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == 0) { //戦闘モードが0だったら回復
+					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == BattleManager.BattleMode.Noraml) { //戦闘モードが0だったら回復
 						// The amount is 250, or 300 with gameFlag[202].
 						kaifukuryo_i = 250;
 						if (CacheData.Entity.gameFlag[202]) { //しれんよろこびのたねもちをすまし
@@ -107,7 +107,7 @@ public class MagicUse : MonoBehaviour {
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
 					SingletonMonoBehaviour<FlagManager>.Instance.whiteFlash();
 					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se27", 1.0f);
-					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == 0) { //戦闘モードが0だったら回復
+					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == BattleManager.BattleMode.Noraml) { //戦闘モードが0だったら回復
 						// Passing maxHp as the amount heals fully, whatever the current HP is.
 						kaifukuryo_i = CacheData.Entity.maxHp;
 						SingletonMonoBehaviour<FlagManager>.Instance.kaifukuShori (SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[3], kaifukuryo_i);
@@ -122,7 +122,7 @@ public class MagicUse : MonoBehaviour {
 				// Battle-only spells are refused out of battle. Those that check an active effect
 				// (3 to 6, 9 to 11 and 16) are also refused while it lasts, so MP is not spent on
 				// a repeat.
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					if(SingletonMonoBehaviour<BattleManager>.Instance.tekiSleepNow == true){ //戦闘中かつてきがすでにねむって
 						errorMes("てきは すでに ねむっているので\nいま つかっても いみがないよ !");
 						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se14", 0.8f);
@@ -148,7 +148,7 @@ public class MagicUse : MonoBehaviour {
 				} //戦闘中の場合のみここまで
 				break;
 			case 4:
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					if(SingletonMonoBehaviour<BattleManager>.Instance.tekiDokuNow == true){ //戦闘中かつてきがすでにどくくらって
 						errorMes("てきは すでに どくを くらっているので\nいま つかっても いみがないよ !");
 						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se14", 0.8f);
@@ -171,7 +171,7 @@ public class MagicUse : MonoBehaviour {
 				} //戦闘中の場合のみここまで
 				break;
 			case 5:
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					if(SingletonMonoBehaviour<BattleManager>.Instance.tekiAHalfNow == true){ //戦闘中かつてきがすでにつよさダウンしていて
 						errorMes("てきの つよさは すでに ダウンして\nいるので いま つかっても いみがないよ !");
 						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se14", 0.8f);
@@ -194,7 +194,7 @@ public class MagicUse : MonoBehaviour {
 				} //戦闘中の場合のみここまで
 				break;
 			case 6:
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					if(SingletonMonoBehaviour<BattleManager>.Instance.tekiDHalfNow == true){ //戦闘中かつてきがすでにまもりダウンしていて
 						errorMes("てきの まもりは すでに ダウンして\nいるので いま つかっても いみがないよ !");
 						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se14", 0.8f);
@@ -227,7 +227,7 @@ public class MagicUse : MonoBehaviour {
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
 					SingletonMonoBehaviour<FlagManager>.Instance.whiteFlash();
 					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se27", 1.0f);
-					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == 0) { //戦闘状態が0だったら回復
+					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == BattleManager.BattleMode.Noraml) { //戦闘状態が0だったら回復
 						// Out of battle, both conditions and their icons are cleared for all three
 						// members at once, not just for the afflicted ones.
 						for(int i = 0; i < 3; i++){
@@ -253,7 +253,7 @@ public class MagicUse : MonoBehaviour {
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
 					SingletonMonoBehaviour<FlagManager>.Instance.whiteFlash();
 					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se27", 1.0f);
-					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == 0) { //戦闘状態が0だったら回復
+					if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode == BattleManager.BattleMode.Noraml) { //戦闘状態が0だったら回復
 											
 						// The flush sound waits 1 second so it comes after se27 rather than with
 						// it. It runs as a coroutine on this object, so it is dropped if the
@@ -278,7 +278,7 @@ public class MagicUse : MonoBehaviour {
 				} // トイレの場合ここまで
 				break;
 			case 9:
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					if(SingletonMonoBehaviour<BattleManager>.Instance.tekiMero2Now == true){ //戦闘中かつすでにメロメロ
 						errorMes("ゆうこは すでに いろっぽく なって\nいるので いま つかっても いみがないよ !");
 						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se14", 0.8f);
@@ -301,7 +301,7 @@ public class MagicUse : MonoBehaviour {
 				} //戦闘中の場合のみここまで
 				break;
 			case 10:
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					// Any positive atkup counts as already raised, and so does any positive dfsup
 					// below.
 					if(SingletonMonoBehaviour<BattleManager>.Instance.atkup > 0){ //戦闘中かつすでに攻撃力アップ
@@ -326,7 +326,7 @@ public class MagicUse : MonoBehaviour {
 				} //戦闘中の場合のみここまで
 				break;
 			case 11:
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					if(SingletonMonoBehaviour<BattleManager>.Instance.dfsup > 0){ //戦闘中かつすでにまもりアップ
 						errorMes("みんなは すでに [まもり]が アップして\nいるので いま つかっても いみがないよ !");
 						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se14", 0.8f);
@@ -351,7 +351,7 @@ public class MagicUse : MonoBehaviour {
 
 			case 12:
 				//戦闘中の場合
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 
 					Debug.Log("戦闘中：ほのおのまほうつかった");
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
@@ -373,7 +373,7 @@ public class MagicUse : MonoBehaviour {
 
 			case 13:
 				//戦闘中の場合
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 
 					Debug.Log("戦闘中：こおりのまほうつかった");
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
@@ -395,7 +395,7 @@ public class MagicUse : MonoBehaviour {
 
 			case 14:
 				//戦闘中の場合
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 
 					Debug.Log("戦闘中：かみなりのまほうつかった");
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
@@ -426,7 +426,7 @@ public class MagicUse : MonoBehaviour {
 
 			case 16:
 				//戦闘中の場合
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					if(SingletonMonoBehaviour<BattleManager>.Instance.tekiFuuinNow == true){ //戦闘中かつてきがすでにふういんされていて
 						errorMes("てきの とくしゅこうげき は すでに\n[ふういん]されて いるので\nいま つかっても いみがないよ !");
 						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se14", 0.8f);
@@ -452,7 +452,7 @@ public class MagicUse : MonoBehaviour {
 			case 17:
 
 				//戦闘中の場合
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 						
 					Debug.Log("戦闘中：しらべるまほうつかった");
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;
@@ -477,7 +477,7 @@ public class MagicUse : MonoBehaviour {
 			case 18:
 
 				//戦闘中だったらノー
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 					errorMes("このまほうは いどうちゅうに\nつかおうね !");
 					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se14", 0.8f);
 				} else { //戦闘中でない場合
@@ -516,7 +516,7 @@ public class MagicUse : MonoBehaviour {
 			case 19:
 
 				//戦闘中の場合
-				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > 0) {
+				if (SingletonMonoBehaviour<BattleManager>.Instance.battleMode > BattleManager.BattleMode.Noraml) {
 
 					Debug.Log("戦闘中：ビッグバンまほうつかった");
 					CacheData.Entity.nowMp -= SingletonMonoBehaviour<FlagManager>.Instance.nowMpCost;

@@ -380,7 +380,7 @@ public class MapManager : MonoBehaviour
         }
 
         //戦闘中に左下オールクリアする動きへの対応
-        if (BattleManager.Instance.battleMode > 0)
+        if (BattleManager.Instance.battleMode > BattleManager.BattleMode.Noraml)
         {
             BattleManager.Instance.battleWindow.GetComponent<BattleWindow>().panelButtleBtn.SetActive(false);
         }
@@ -389,7 +389,7 @@ public class MapManager : MonoBehaviour
         actionButton.SetActive(false);
         // The locked-on event is dropped only outside battle, so that a battle started from an
         // event keeps its target.
-        if (BattleManager.Instance.battleMode == 0)
+        if (BattleManager.Instance.battleMode == BattleManager.BattleMode.Noraml)
         {
             FlagManager.Instance.lockonEvent = null;
         }
@@ -445,7 +445,7 @@ public class MapManager : MonoBehaviour
         statPanel.GetComponent<PanelSlider>().SlideInOut(2);
 
         //戦闘後の会話終わりだと黒パネル残しとくため条件設ける
-        if (BattleManager.Instance.battleMode == 0)
+        if (BattleManager.Instance.battleMode == BattleManager.BattleMode.Noraml)
         {
             darkScreen.GetComponent<Image>().color = new Color(0, 0, 0, 0);
         }
@@ -468,7 +468,7 @@ public class MapManager : MonoBehaviour
     {
         // Outside battle, a pending item error message is closed first. The tap goes no further
         // than that, so one tap never closes both the error and the menu.
-        if (BattleManager.Instance.battleMode == 0)
+        if (BattleManager.Instance.battleMode == BattleManager.BattleMode.Noraml)
         {
             //エラーが起きた時のシリフ
             if (FlagManager.Instance.itemErrorMode)
@@ -581,7 +581,7 @@ public class MapManager : MonoBehaviour
     {
         // Examining works only outside battle and with the phone closed. Before this call,
         // lockonEvent must point to an object with Events.
-        if (BattleManager.Instance.battleMode == 0 && !FlagManager.Instance.parsecMode) {
+        if (BattleManager.Instance.battleMode == BattleManager.BattleMode.Noraml && !FlagManager.Instance.parsecMode) {
 
             AudioManager.Instance.PlaySE("se1", 0.8f);
             hirakuButton.SetActive(false);
@@ -702,7 +702,7 @@ public class MapManager : MonoBehaviour
     //戦闘時のメッセージ窓タッチ
     public void battleMesWindowTouch()
     {
-        if (BattleManager.Instance.battleMode > 0 && BattleManager.Instance.battleKeyWait)
+        if (BattleManager.Instance.battleMode > BattleManager.BattleMode.Noraml && BattleManager.Instance.battleKeyWait)
         {
             AudioManager.Instance.PlaySE("se1", 0.8f);
             BattleManager.Instance.BattleKeyWait(false);
@@ -737,7 +737,7 @@ public class MapManager : MonoBehaviour
                 }
             }
             //戦闘で指を離した時の処理
-            if (BattleManager.Instance.battleMode > 0 && BattleManager.Instance.battleKeyWait)
+            if (BattleManager.Instance.battleMode > BattleManager.BattleMode.Noraml && BattleManager.Instance.battleKeyWait)
             {
                 AudioManager.Instance.PlaySE("se1", 0.8f);
                 BattleManager.Instance.BattleKeyWait(false);

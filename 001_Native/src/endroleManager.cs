@@ -57,7 +57,7 @@ public class endroleManager : MonoBehaviour
 
     public void pushTitle()
     {
-		SingletonMonoBehaviour<FlagManager>.Instance.menuMode=0;
+		SingletonMonoBehaviour<FlagManager>.Instance.menuMode=FlagManager.menuModeState.title;
 		SingletonMonoBehaviour<FlagManager>.Instance.statWindowNow = false;
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se47", 1.0f);
 		SingletonMonoBehaviour<FlagManager>.Instance.gameMode =false;
