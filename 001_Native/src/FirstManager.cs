@@ -92,8 +92,7 @@ public class FirstManager : MonoBehaviour
 		for(int i=0;i<20;i++) {
 			int n = i;
 			if(n > 9) n -= 10;
-			string s = SaveData.GetString("SAVE_DATE_"+(n+1),"no");
-			if(s == "no"){
+			if(SaveData.GetString("SAVE_DATE_"+(n+1),"no") == "no"){
 				notes[i].GetComponent<Image>().enabled = false;
 				notes[i].GetComponent<Button>().enabled = false;
 			}
@@ -111,8 +110,7 @@ public class FirstManager : MonoBehaviour
 			btns[1].SetActive(true);
 		}
 		// Slot 11 is the autosave. Its button shows only when the slot has a save date.
-		string s2 = SaveData.GetString("SAVE_DATE_11","no");
-		if(s2 != "no" ){
+		if(SaveData.GetString("SAVE_DATE_11","no") != "no" ){
 			btns[7].SetActive(true);
 		}
 		//一応

@@ -26,8 +26,7 @@ public class ItemButton : MonoBehaviour {
 		}
 
 		//カーソル表示切替
-		Vector3 itemPos = this.transform.position;
-		this.cursol.transform.position = itemPos;
+		this.cursol.transform.position = this.transform.position;
 
 		//選択アイテム切替
 		SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[2] = itemNo;

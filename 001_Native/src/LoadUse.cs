@@ -16,8 +16,7 @@ public class LoadUse : MonoBehaviour {
   public void pushLoadUse() {
     // A slot counts as empty when it has no SAVE_DATE key; only an error sound plays and nothing
     // is touched.
-    string @string = SaveData.GetString("SAVE_DATE_" + SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[1], "no");
-    if (@string == "no") {
+    if (SaveData.GetString("SAVE_DATE_" + SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[1], "no") == "no") {
       SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se14", 0.6f);
       return;
     }
@@ -160,8 +159,7 @@ public class LoadUse : MonoBehaviour {
   }
 
   private void errorMes(string naiyo = "エラー!") {
-    GameObject gameObject = GameObject.Find("PanelEventText/ImageSerifWindow/TextEventSerif");
-    gameObject.GetComponent<Text>().text = naiyo;
+    GameObject.Find("PanelEventText/ImageSerifWindow/TextEventSerif").GetComponent<Text>().text = naiyo;
     SingletonMonoBehaviour<FlagManager>.Instance.ObjectMover("PanelEventText", 0f, 0f, 0.1f);
     SingletonMonoBehaviour<FlagManager>.Instance.itemErrorMode = true;
     SingletonMonoBehaviour<FlagManager>.Instance.startTapWait(true);

@@ -31,8 +31,7 @@ public class MagicButton : MonoBehaviour {
 		}
 
 		//カーソル表示切替
-		Vector3 itemPos = this.transform.position;
-		this.cursol.transform.position = itemPos;
+		this.cursol.transform.position = this.transform.position;
 
 		//呼び出されたオブションにより選択アイテム切替
 		SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[3] = itemNo;

@@ -585,10 +585,9 @@ public class MagicUse : MonoBehaviour {
 		naiyo = naiyo.Replace ("[", "<color=#ff7777ff>");
 		naiyo = naiyo.Replace ("]", "</color>");
 
-		// GameObject.Find only sees active objects, so this path must exist and be active, or the
-		// next line throws.
-		GameObject adObj = GameObject.Find( "PanelEventText/ImageSerifWindow/TextEventSerif" );
-		adObj.GetComponent<Text> ().text = naiyo;
+		// GameObject.Find only sees active objects, so this path must exist and be active, or
+		// GetComponent throws.
+		GameObject.Find( "PanelEventText/ImageSerifWindow/TextEventSerif" ).GetComponent<Text> ().text = naiyo;
 
 		SingletonMonoBehaviour<FlagManager>.Instance.ObjectMover( "PanelEventText" , 0 , 0 , 0.1f);
 		// This flag makes the next press of the use button dismiss the message instead of casting.

@@ -1041,8 +1041,8 @@ public class MapManager : MonoBehaviour
         hpSuuji.GetComponent<Text>().text = CacheData.Entity.nowHp.ToString("#,0") + "/" + CacheData.Entity.maxHp.ToString("#,0");
         mpSuuji.GetComponent<Text>().text = CacheData.Entity.nowMp.ToString("#,0") + "/" + CacheData.Entity.maxMp.ToString("#,0");
         // The fraction fills the slider from 0 to 1. For example, 30 of 120 HP gives 0.25.
-        float hpHosei = ((float)CacheData.Entity.nowHp / (float)CacheData.Entity.maxHp);
-        float mpHosei = ((float)CacheData.Entity.nowMp / (float)CacheData.Entity.maxMp);
+        float hpHosei = ((float)CacheData.Entity.nowHp / CacheData.Entity.maxHp);
+        float mpHosei = ((float)CacheData.Entity.nowMp / CacheData.Entity.maxMp);
 
         hpGraph.GetComponent<Slider>().value = hpHosei;
         mpGraph.GetComponent<Slider>().value = mpHosei;
@@ -1085,7 +1085,7 @@ public class MapManager : MonoBehaviour
                     hugou += " + ";
                     hugou += hoseiti;
                     hugou += " %";
-                    BattleManager.Instance.bukiHosei[i] = (float)hoseiti / 100f;
+                    BattleManager.Instance.bukiHosei[i] = hoseiti / 100f;
                     BattleManager.Instance.bouguHosei[i] = 0;
                 }
 

@@ -404,7 +404,6 @@ public class ParsecPhone : MonoBehaviour {
     string getParsecText(int page = 0)
     {
         TextAsset t = Resources.Load("parsecText/parsec" + page, typeof(TextAsset)) as TextAsset;
-        string finaltxt = t.text;
-        return finaltxt;
+        return t.text;
     }
 }

@@ -27,8 +27,7 @@ public class SaveButton : MonoBehaviour {
   }
 
   public void pushItemButton() {
-    Vector3 position = base.transform.position;
-    this.cursol.transform.position = position;
+    this.cursol.transform.position = base.transform.position;
     int num = this.itemNo;
     // The unreduced itemNo is stored in nowSelect, while num selects the save keys.
     if (num > 10) {
@@ -60,8 +59,7 @@ public class SaveButton : MonoBehaviour {
     // e.g. 13 uses index 12.
     if (SingletonMonoBehaviour<FlagManager>.Instance.saveDispUpdate[this.itemNo - 1]) {
       Debug.Log("saveDispUpdate!");
-      Vector3 position = base.transform.position;
-      this.cursol.transform.position = position;
+      this.cursol.transform.position = base.transform.position;
       if (SaveData.GetInt("GAME_FLAG329_" + num, 0) == 1) {
         this.nameDisp.GetComponent<Text>().text = this.itemName + " ☆";
       }

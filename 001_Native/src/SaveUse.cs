@@ -130,9 +130,8 @@ public class SaveUse : MonoBehaviour {
 
   // エラーメッセージ
   void errorMes (string naiyo = "エラー!") {
-    // Needs this exact object path in the scene, or Find returns null and the next line throws.
-    GameObject namae = GameObject.Find("PanelEventText/ImageSerifWindow/TextEventSerif");
-    namae.GetComponent<Text>().text = naiyo;
+    // Needs this exact object path in the scene, or Find returns null and GetComponent throws.
+    GameObject.Find("PanelEventText/ImageSerifWindow/TextEventSerif").GetComponent<Text>().text = naiyo;
     FlagManager.Instance.ObjectMover("PanelEventText", 0, 0, 0.1f);
     // Setting error mode makes the next press of the save or end button close this message instead
     // of acting.

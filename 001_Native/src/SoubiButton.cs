@@ -22,8 +22,7 @@ public class SoubiButton : MonoBehaviour {
 
   // 装備の選択
   public void pushItemButton () {
-    Vector3 tmp = transform.position;
-    cursol.transform.position = tmp;
+    cursol.transform.position = transform.position;
     FlagManager.Instance.nowSelect[4] = itemNo;
     FlagManager.Instance.nowSoubiCost = cost;
     nameDisp.GetComponent<Text>().text = itemName;

@@ -38,8 +38,7 @@ public class musicButton : MonoBehaviour {
 
     public void pushMusicButton()
     {
-        Vector3 musicpos = transform.position;
-        cursol.transform.position = musicpos;
+        cursol.transform.position = transform.position;
         // This only records the selection; playback waits for the play button.
         playBtn.GetComponent<MusicPlayBtn>().nowBgmSelect = musicFile;
         playBtn.GetComponent<MusicPlayBtn>().nowselectBtn = gameObject;
