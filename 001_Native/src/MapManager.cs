@@ -1062,49 +1062,49 @@ public class MapManager : MonoBehaviour
             if (CacheData.Entity.gameFlag[i])
             {
                 int hoseiti = 0;
-                string hugou = "そうび：";
+                string statusText = "そうび：";
 
 
                 if (CacheData.Entity.soubi[i] == 20) {
-                    hugou += "なし";
+                    statusText += "なし";
                     //装備なしだったら攻撃ボーナス０
                     BattleManager.Instance.bukiHosei[i] = 0f;
                     //装備なしだったら守りボーナス０
                     BattleManager.Instance.bouguHosei[i] = 0;
                 } else {
                     hoseiti = soubiButtons[CacheData.Entity.soubi[i]].GetComponent<SoubiButton>().cost;
-                    hugou += soubiButtons[CacheData.Entity.soubi[i]].GetComponent<SoubiButton>().itemName;
+                    statusText += soubiButtons[CacheData.Entity.soubi[i]].GetComponent<SoubiButton>().itemName;
                 }
 
-                hugou += "\nつよさ：";
-                hugou += CacheData.Entity.kougeki[i];
+                statusText += "\nつよさ：";
+                statusText += CacheData.Entity.kougeki[i];
 
                 //武器なら戦闘時に影響されるパーツ上書き
                 if (CacheData.Entity.soubi[i] > -1 && CacheData.Entity.soubi[i] < 10)
                 {
-                    hugou += " + ";
-                    hugou += hoseiti;
-                    hugou += " %";
+                    statusText += " + ";
+                    statusText += hoseiti;
+                    statusText += " %";
                     BattleManager.Instance.bukiHosei[i] = hoseiti / 100f;
                     BattleManager.Instance.bouguHosei[i] = 0;
                 }
 
-                hugou += "\nまもり：";
+                statusText += "\nまもり：";
                 // Values 10 to 19 are armor, and their cost is added as a flat defense bonus with
                 // no attack bonus. Any other value gives 0 defense.
                 if (CacheData.Entity.soubi[i] > 9 && CacheData.Entity.soubi[i] < 20)
                 {
-                    hugou += hoseiti;
+                    statusText += hoseiti;
                     BattleManager.Instance.bukiHosei[i] = 0f;
                     BattleManager.Instance.bouguHosei[i] = hoseiti;
                 }
                 else
                 {
-                    hugou += "0";
+                    statusText += "0";
                     //装備なしだったら守りボーナス０
                     BattleManager.Instance.bouguHosei[i] = 0;
                 }
-                minnaStatus[i].GetComponent<Text>().text = hugou;                
+                minnaStatus[i].GetComponent<Text>().text = statusText;                
             }
         }
         

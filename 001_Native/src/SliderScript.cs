@@ -30,11 +30,11 @@ public class SliderScript : MonoBehaviour
 
   public void tankaHyouji() {
     // Room left before the 99 cap; at 95 owned, at most 4 more can be bought.
-    int hakadoru = 99 - CacheData.Entity.items[itemNo];
+    int nokori = 99 - CacheData.Entity.items[itemNo];
     // With 250 gold and a price of 60, at most 4 can be bought; kakaku must not be 0.
     int kaeru = CacheData.Entity.stGold / kakaku;
     // 買えるアイテム数は所持金／単価でMAX99
-    if (kaeru > hakadoru) kaeru = hakadoru;
+    if (kaeru > nokori) kaeru = nokori;
     // If gold is below the price, the maximum becomes 0.
     GetComponent<Slider>().maxValue = kaeru;
     // 合計
