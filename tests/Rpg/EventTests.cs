@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The event engine's jobs, in the example's map scenes, played as a player would.</summary>
+/// <summary>What the event engine does, in the example's map scenes, played as a player would.</summary>
 public class EventTests : RpgMapTest
 {
 	/// <summary>Starts map no as the program does, the hero at (x, y).</summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules the jobs rest on: the save store across runs, and quick taps on the sliding UI.</summary>
+/// <summary>Rules the game rests on: the save store across runs, and quick taps on the sliding UI.</summary>
 public class RuleTests : RpgMapTest
 {
 	[Fact]

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The title screen's jobs, in the example's scenes, started as the program starts them.</summary>
+/// <summary>What the title screen does, in the example's scenes, started as the program starts them.</summary>
 public class TitleTests : RpgMapTest
 {
 	static void Boot(float seconds = 16f)
