@@ -385,11 +385,9 @@ public class ItemUse : MonoBehaviour
                         errorMes("すごく くさい オナラがでた ! \n[てきの けはい]が すこし とおざかった・・・");
                         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se18", 1.0f);
                         // GameObject.Find returns null when nothing active matches the path. The
-                        // lines below would then throw before itemMinusSyori runs, so nothing
+                        // line below would then throw before itemMinusSyori runs, so nothing
                         // would be spent.
-                        GameObject hebe = GameObject.Find("CanvasUI/ParticleOnara");
-                        ParticleSystem hebePS = hebe.GetComponent<ParticleSystem>();
-                        hebePS.Play();
+                        GameObject.Find("CanvasUI/ParticleOnara").GetComponent<ParticleSystem>().Play();
                         itemMinusSyori(SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[2]);  //アイテム減らすメソッドを呼び出し
                         SingletonMonoBehaviour<FlagManager>.Instance.itemDispUpdate[SingletonMonoBehaviour<FlagManager>.Instance.nowSelect[2]] = true;
                     }
@@ -512,8 +510,7 @@ public class ItemUse : MonoBehaviour
         naiyo = naiyo.Replace("[", "<color=#ff7777ff>");
         naiyo = naiyo.Replace("]", "</color>");
         // Find needs this exact path to an active object, or GetComponent on the result throws.
-        GameObject eventSerif = GameObject.Find("PanelEventText/ImageSerifWindow/TextEventSerif");
-        eventSerif.GetComponent<Text>().text = naiyo;
+        GameObject.Find("PanelEventText/ImageSerifWindow/TextEventSerif").GetComponent<Text>().text = naiyo;
         SingletonMonoBehaviour<FlagManager>.Instance.ObjectMover("PanelEventText", 0, 0, 0.1f);
         // Because this is set for every message, pushItemUse treats the following press as a
         // dismissal.

@@ -176,8 +176,7 @@ public class MovingCube : MonoBehaviour {
                             // Each step subtracts the area rate from tekidenai; dropping below
                             // zero starts a battle and adds 100, so a rate of 5 gives roughly one
                             // battle per 20 steps.
-                            int tekisa = mapManager.GetComponent<MapManager>().bbgTekiRate[SingletonMonoBehaviour<FlagManager>.Instance.bbgNo];
-                            SingletonMonoBehaviour<FlagManager>.Instance.tekidenai -= tekisa;
+                            SingletonMonoBehaviour<FlagManager>.Instance.tekidenai -= mapManager.GetComponent<MapManager>().bbgTekiRate[SingletonMonoBehaviour<FlagManager>.Instance.bbgNo];
                             if(SingletonMonoBehaviour<FlagManager>.Instance.tekidenai <0){
                                 SingletonMonoBehaviour<FlagManager>.Instance.tekidenai += 100;
                                 SingletonMonoBehaviour<BattleManager>.Instance.battleInit(0,1,1);

@@ -67,8 +67,7 @@ public class strongNewGame : MonoBehaviour {
 	}
 
 	void errorMes(string naiyo = "エラー!"){
-		GameObject naiyoText = GameObject.Find("PanelEventText/ImageSerifWindow/TextEventSerif");
-		naiyoText.GetComponent<Text>().text = naiyo;
+		GameObject.Find("PanelEventText/ImageSerifWindow/TextEventSerif").GetComponent<Text>().text = naiyo;
 		SingletonMonoBehaviour<FlagManager>.Instance.ObjectMover("PanelEventText", 0f, 0f, 0.1f);
 		SingletonMonoBehaviour<FlagManager>.Instance.itemErrorMode = true;
 		SingletonMonoBehaviour<FlagManager>.Instance.startTapWait(true);
