@@ -112,11 +112,11 @@ namespace Nostalgia
 
 		/// <summary>
 		/// True when the cell can be drawn as one whole quad: all 16 colours are equal and, for an
-		/// auto tile, all four quarters use the same part, which is combineTry.
+		/// auto tile, all four quarters use the same part, which is combineIndex.
 		/// </summary>
-		public bool CheckCombineMesh(Tile.Type type, out int combineTry, out Color combineColor)
+		public bool CheckCombineMesh(Tile.Type type, out int combineIndex, out Color combineColor)
 		{
-			combineTry = 0;
+			combineIndex = 0;
 			combineColor = _VertexColors[0];
 			for (int i = 1; i < _VertexColors.Length; i++)
 			{
@@ -127,10 +127,10 @@ namespace Nostalgia
 			}
 			if (type == Tile.Type.AutoTile)
 			{
-				combineTry = GetPartsIndex(0, 0);
+				combineIndex = GetPartsIndex(0, 0);
 				for (int i = 1; i < 4; i++)
 				{
-					if (GetPartsIndex(i % 2, i / 2) != combineTry)
+					if (GetPartsIndex(i % 2, i / 2) != combineIndex)
 					{
 						return false;
 					}

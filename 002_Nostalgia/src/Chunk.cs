@@ -212,12 +212,12 @@ namespace Nostalgia
 				Vector2 b = new Vector2(_animation, tile.GetPartsWidth() / textureHeight);
 				Vector2 b2 = new Vector2(tile.animationFrameRate, 0f);
 				Color tileColor = tile.color;
-				int combineTry;
+				int combineIndex;
 				Color combineColor;
 				// A cell that can be drawn as one whole tile emits a single quad; otherwise it is
 				// split into four half-size quarters, each with its own atlas part and corner
 				// colours.
-				if (cell.CheckCombineMesh(tile.type, out combineTry, out combineColor))
+				if (cell.CheckCombineMesh(tile.type, out combineIndex, out combineColor))
 				{
 					combineColor *= tileColor;
 
@@ -235,7 +235,7 @@ namespace Nostalgia
 					_Tangents.Add(new Vector4(1f, 0f, 0f, -1f));
 					_Tangents.Add(new Vector4(1f, 0f, 0f, -1f));
 
-					Vector2 pos = tile.IndexToPos(combineTry, 0, 0, cell.tilePos);
+					Vector2 pos = tile.IndexToPos(combineIndex, 0, 0, cell.tilePos);
 					for (int i = 0; i < 4; i++)
 					{
 						int x = i % 2;

@@ -1117,10 +1117,10 @@ namespace Nostalgia
 		/// </summary>
 		int Mod(int a, int b)
 		{
-			var distance = a % b;
-			if (distance < 0)
-				return b + distance;
-			return distance;
+			var remainder = a % b;
+			if (remainder < 0)
+				return b + remainder;
+			return remainder;
 		}
 		
         /// <summary>
@@ -1545,8 +1545,8 @@ namespace Nostalgia
 
                 var stack = new Stack<Point2>();
                 stack.Push(pos);
-                var ccPos = new Point2();
-                var cdPos = new Point2();
+                var leftPos = new Point2();
+                var rightPos = new Point2();
 
                 while (stack.Count > 0)
                 {
@@ -1556,33 +1556,33 @@ namespace Nostalgia
                     if (_FilledCells.Contains(point))
                         continue;
 
-                    ccPos.x = point.x;
-                    ccPos.y = point.y;
+                    leftPos.x = point.x;
+                    leftPos.y = point.y;
                     // Widens the run left and then right along the row while the tile still
                     // matches, stopping at the grid edge.
-                    while (1 <= ccPos.x)
+                    while (1 <= leftPos.x)
                     {
-                        ccPos.x--;
-                        if (GetTile(ccPos) != _FillFirstTile)
+                        leftPos.x--;
+                        if (GetTile(leftPos) != _FillFirstTile)
                         {
-                            ccPos.x++;
+                            leftPos.x++;
                             break;
                         }
                     }
 
-                    cdPos.x = point.x;
-                    cdPos.y = point.y;
-                    while (cdPos.x < _Width - 1)
+                    rightPos.x = point.x;
+                    rightPos.y = point.y;
+                    while (rightPos.x < _Width - 1)
                     {
-                        cdPos.x++;
-                        if (GetTile(cdPos) != _FillFirstTile)
+                        rightPos.x++;
+                        if (GetTile(rightPos) != _FillFirstTile)
                         {
-                            cdPos.x--;
+                            rightPos.x--;
                             break;
                         }
                     }
 
-                    for (int x = ccPos.x; x <= cdPos.x; x++)
+                    for (int x = leftPos.x; x <= rightPos.x; x++)
                     {
                         var fillPos = new Point2(x, point.y);
                         // The tile offset is taken from the clicked cell, with y negated so rows
@@ -1601,9 +1601,9 @@ namespace Nostalgia
                     // Both neighbouring rows are scanned over the span of this run, inside the
                     // grid only.
                     if (point.y + 1 < _Height)
-                        ScanLine(ccPos.x, cdPos.x, point.y + 1, stack);
+                        ScanLine(leftPos.x, rightPos.x, point.y + 1, stack);
                     if (0 <= point.y - 1)
-                        ScanLine(ccPos.x, cdPos.x, point.y - 1, stack);
+                        ScanLine(leftPos.x, rightPos.x, point.y - 1, stack);
                 }
 
                 if (autoTiling && UpdateAutoTiles(_FilledCells))
@@ -1636,8 +1636,8 @@ namespace Nostalgia
 
                 var stack = new Stack<Point2>();
                 stack.Push(pos);
-                var ccPos = new Point2();
-                var cdPos = new Point2();
+                var leftPos = new Point2();
+                var rightPos = new Point2();
 
                 while (stack.Count > 0)
                 {
@@ -1645,31 +1645,31 @@ namespace Nostalgia
                     if (_FilledCells.Contains(point))
                         continue;
 
-                    ccPos.x = point.x;
-                    ccPos.y = point.y;
-                    while (1 <= ccPos.x)
+                    leftPos.x = point.x;
+                    leftPos.y = point.y;
+                    while (1 <= leftPos.x)
                     {
-                        ccPos.x--;
-                        if (GetTile(ccPos) != _FillFirstTile)
+                        leftPos.x--;
+                        if (GetTile(leftPos) != _FillFirstTile)
                         {
-                            ccPos.x++;
+                            leftPos.x++;
                             break;
                         }
                     }
 
-                    cdPos.x = point.x;
-                    cdPos.y = point.y;
-                    while (cdPos.x < _Width - 1)
+                    rightPos.x = point.x;
+                    rightPos.y = point.y;
+                    while (rightPos.x < _Width - 1)
                     {
-                        cdPos.x++;
-                        if (GetTile(cdPos) != _FillFirstTile)
+                        rightPos.x++;
+                        if (GetTile(rightPos) != _FillFirstTile)
                         {
-                            cdPos.x--;
+                            rightPos.x--;
                             break;
                         }
                     }
 
-                    for (int x = ccPos.x; x <= cdPos.x; x++)
+                    for (int x = leftPos.x; x <= rightPos.x; x++)
                     {
                         var fillPos = new Point2(x, point.y);
                         var tilePos = fillPos - pos;
@@ -1683,9 +1683,9 @@ namespace Nostalgia
                     }
 
                     if (point.y + 1 < _Height)
-                        ScanLine(ccPos.x, cdPos.x, point.y + 1, stack);
+                        ScanLine(leftPos.x, rightPos.x, point.y + 1, stack);
                     if (0 <= point.y - 1)
-                        ScanLine(ccPos.x, cdPos.x, point.y - 1, stack);
+                        ScanLine(leftPos.x, rightPos.x, point.y - 1, stack);
                 }
 
                 return async;
@@ -2132,15 +2132,15 @@ namespace Nostalgia
             var pos = new Point2();
 
             var tile = cell.tile;
-            for (int x = 0; x < 2; x++)
+            for (int y = 0; y < 2; y++)
             {
-                for (int y = 0; y < 2; y++)
+                for (int x = 0; x < 2; x++)
                 {
-                    // y picks the side neighbour, left for 0 and right for 1. x picks the vertical
+                    // x picks the side neighbour, left for 0 and right for 1. y picks the vertical
                     // neighbour, up for 0 and down for 1. Each pass decides the quarter at that
                     // corner.
-                    var dx = (y % 2 == 0 ? -1 : 1);
-                    var dy = (x % 2 == 0 ? 1 : -1);
+                    var dx = (x % 2 == 0 ? -1 : 1);
+                    var dy = (y % 2 == 0 ? 1 : -1);
 
                     var upTile = tile;
                     pos.x = cell.position.x;
@@ -2186,7 +2186,7 @@ namespace Nostalgia
                     else if (canCombineOnlySide && useSideTile)
                         index = 1;
 
-                    cell.SetPartsIndex(y, x, index);
+                    cell.SetPartsIndex(x, y, index);
                 }
             }
 

@@ -74,8 +74,8 @@ namespace Nostalgia.Example {
           case FollowMode.Smooth:
             // The velocity is reset to zero every frame, so SmoothDamp keeps no momentum between
             // frames.
-            var zero = Vector2.zero;
-            cameraPos = Vector2.SmoothDamp(cameraPos, cameraPos + distance, ref zero, smoothTime, Mathf.Infinity, Time.deltaTime);
+            var velocity = Vector2.zero;
+            cameraPos = Vector2.SmoothDamp(cameraPos, cameraPos + distance, ref velocity, smoothTime, Mathf.Infinity, Time.deltaTime);
           break;
         }
         ClampPosition(cameraPos);

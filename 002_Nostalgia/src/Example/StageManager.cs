@@ -72,9 +72,9 @@ namespace Nostalgia.Example
 		}
 
 		Stage currentStagePrefab;
-		int currentPos = -1;
+		int currentDoorNo = -1;
 
-		IEnumerator ChangeStageCoroutine(Stage stage, int pos)
+		IEnumerator ChangeStageCoroutine(Stage stage, int doorNo)
 		{
 			// Pauses gameplay during the switch. WaitFade runs on unscaled time, so the fade still
 			// progresses.
@@ -93,8 +93,8 @@ namespace Nostalgia.Example
 			{
 				currentStage = Instantiate(stage);
 				currentStage.transform.SetParent(transform);
-				// A pos outside the door list leaves the player where it already is.
-				var door = 0 <= pos && pos < currentStage.doors.Count ? currentStage.doors[pos] : null;
+				// A door number outside the door list leaves the player where it already is.
+				var door = 0 <= doorNo && doorNo < currentStage.doors.Count ? currentStage.doors[doorNo] : null;
 				if(door != null)
 				{
 					Vector3 playerPos = door.position;
@@ -112,25 +112,25 @@ namespace Nostalgia.Example
 			Time.timeScale = 1;
 		}
 
-		void ChangeStageInternal(Stage stage, int pos)
+		void ChangeStageInternal(Stage stage, int doorNo)
 		{
 			// Skips a request whose prefab and door index equal the stored ones.
-			if(currentStagePrefab == stage && currentPos == pos)
+			if(currentStagePrefab == stage && currentDoorNo == doorNo)
 			{
 				return;
 			}
 			currentStagePrefab = stage;
-			currentPos = pos;
-			StartCoroutine(ChangeStageCoroutine(stage,pos));
+			currentDoorNo = doorNo;
+			StartCoroutine(ChangeStageCoroutine(stage,doorNo));
 		}
 
 		/// <summary>
 		/// Needs an instance whose Awake has run. _Instance holds the most recently awakened
 		/// StageManager.
 		/// </summary>
-		public static void ChangeStage(Stage stage, int pos)
+		public static void ChangeStage(Stage stage, int doorNo)
 		{
-			_Instance.ChangeStageInternal(stage,pos);
+			_Instance.ChangeStageInternal(stage,doorNo);
 		}
 		void ChangeBGMInternal(AudioClip clip, bool loop)
 		{
