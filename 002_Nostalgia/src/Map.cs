@@ -703,8 +703,7 @@ namespace Nostalgia
 		
 		Chunk GetChunk(Cell cell)
 		{
-			var chunkPos = Chunk.CellToChunkPos(cell);
-			return GetChunk(chunkPos);
+			return GetChunk(Chunk.CellToChunkPos(cell));
 		}
 		
 		/// <summary>
@@ -889,7 +888,7 @@ namespace Nostalgia
 			
 			RegisterComplete("Resize");
 
-			var offsetPos = new Point2(0, 0);
+			var offsetPos = Point2.zero;
 			
 			switch (horizontalPivot)
 			{
@@ -1361,9 +1360,7 @@ namespace Nostalgia
 				for (int y = 0; y < stamp.height; y++)
 				{
 					var stampPos = new Point2(x, y);
-					var cellPos = pos + stampPos;
-					
-					var cell = GetCell(cellPos);
+					var cell = GetCell(pos + stampPos);
 					
 					if (cell != null)
 					{
@@ -1800,8 +1797,7 @@ namespace Nostalgia
                             {
                                 if (x == 0 && y == 0)
                                     continue;
-                                var pos = cell.position + new Point2(x, y);
-                                var autoTilingCell = GetCell(pos);
+                                var autoTilingCell = GetCell(cell.position + new Point2(x, y));
                                 if (autoTilingCell == null)
                                     continue;
 
@@ -1853,8 +1849,7 @@ namespace Nostalgia
                 {
                     for (int y = 0; y < height; y++)
                     {
-                        var target = pos + new Point2(x, y);
-                        var cell = GetCell(target);
+                        var cell = GetCell(pos + new Point2(x, y));
                         if (cell != null)
                         {
                             if (async == null)
@@ -1926,8 +1921,7 @@ namespace Nostalgia
                                         // the color moves halfway toward the brush color.
                                         var weight = 1 - Mathf.Clamp01((subPoints[subIndex] - center).magnitude / radius);
 
-                                        var prevColor = cell.GetVertexColor(xx, yy, subIndex);
-                                        var nextColor = Color.Lerp(prevColor, color, weight);
+                                        var nextColor = Color.Lerp(cell.GetVertexColor(xx, yy, subIndex), color, weight);
 
                                         ComponentUtility.RecordObject(chunk, "Color Brush");
                                         cell.SetVertexColor(xx, yy, subIndex, nextColor);
@@ -2683,8 +2677,7 @@ namespace Nostalgia
             for (int stampIndex = 0; stampIndex < stampCount; stampIndex++)
             {
                 var sourceStamp = source._Stamps[stampIndex];
-                var stamp = new Stamp(this, sourceStamp);
-                _Stamps.Add(stamp);
+                _Stamps.Add(new Stamp(this, sourceStamp));
             }
 
             ComponentUtility.SetDirty(this);

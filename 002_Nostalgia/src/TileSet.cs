@@ -46,8 +46,7 @@ namespace Nostalgia {
     /// </summary>
     private static FieldInfo tileSetField {get {
       if (_TileSetField == null) {
-        var type = typeof(Tile);
-        _TileSetField = type.GetField("_TileSet", BindingFlags.Instance|BindingFlags.NonPublic);
+        _TileSetField = typeof(Tile).GetField("_TileSet", BindingFlags.Instance|BindingFlags.NonPublic);
       }
       return _TileSetField;
     }}
@@ -145,8 +144,7 @@ namespace Nostalgia {
     /// </summary>
     public void RemoveTile(Tile tile) {
       ComponentUtility.RegisterCompleteObjectUndo(this, "Remove Tile");
-      var ret = _Tiles.Remove(tile);
-      if (ret) {
+      if (_Tiles.Remove(tile)) {
         ComponentUtility.Destroy(tile);
         ComponentUtility.SetDirty(this);
       }

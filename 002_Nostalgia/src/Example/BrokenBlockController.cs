@@ -13,8 +13,7 @@ namespace Nostalgia.Example {
       if (clip != null) {
         AudioUtility.PlayClipAtPoint (clip, transform.position, 0.1f);
       }
-      var rigids = GetComponentsInChildren<Rigidbody2D>();
-      foreach (var rigid in rigids) {
+      foreach (var rigid in GetComponentsInChildren<Rigidbody2D>()) {
         // Each piece is pushed sideways by the sign of its local x; higher pieces get 100 more
         // upward force per unit of local y.
         rigid.AddForce(new Vector2(Mathf.Sign(rigid.transform.localPosition.x) * force.x,

@@ -11,7 +11,7 @@ namespace Nostalgia.Example {
       // Spawns forever every interval seconds; copies go under this object's parent, so they are
       // not removed along with the emitter.
       while (true) {
-        var instance = Instantiate(prefab, transform.position, Quaternion.identity) as GameObject;
+        var instance = Instantiate(prefab, transform.position, Quaternion.identity);
         instance.transform.parent = gameObject.transform.parent;
         yield return new WaitForSeconds (interval);
       }

@@ -50,14 +50,12 @@ namespace Nostalgia.Example {
       // Follows the world point every frame, so the window stays put on screen while the camera
       // scrolls.
       while (_IsOpen) {
-        var mainCamera = Camera.main;
-        var screenPos = RectTransformUtility.WorldToScreenPoint(mainCamera, worldPosition);
+        var screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, worldPosition);
         if (_Canvas.renderMode != RenderMode.ScreenSpaceOverlay) {
           // スクリーン座標での座標である screenPoint を
           // UGUI の座標系における座標へ変換する
           var localPos = Vector2.zero;
-          var rectTransform = _Canvas.GetComponent<RectTransform>();
-          RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, screenPos, _Canvas.worldCamera, out localPos);
+          RectTransformUtility.ScreenPointToLocalPointInRectangle(_Canvas.GetComponent<RectTransform>(), screenPos, _Canvas.worldCamera, out localPos);
           _RectTransform.localPosition = localPos;
         } else {
           // In overlay mode, screen pixels are already canvas coordinates.

@@ -22,7 +22,7 @@ namespace Nostalgia.Example
 
     void FixedUpdate()
     {
-      var position = (Vector2)_Rigidbody.position;
+      var position = _Rigidbody.position;
       position += speed * Time.fixedDeltaTime;
       _Rigidbody.MovePosition(position);
       // The floor is destroyed once its next position leaves the area.

@@ -31,8 +31,7 @@ namespace Nostalgia.Example
 			Time.timeScale = 0f;
 			if(PlayerPrefs.HasKey(_RecordTimePrefsKey))
 			{
-				float record = PlayerPrefs.GetFloat(_RecordTimePrefsKey);
-				_RecordText.text = record.ToString("F3");
+				_RecordText.text = PlayerPrefs.GetFloat(_RecordTimePrefsKey).ToString("F3");
 				_RecordResetButton.SetActive(true);
 			}
 			else
