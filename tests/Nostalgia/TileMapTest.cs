@@ -5,7 +5,7 @@ using Nostalgia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The tile map library's jobs, driven on a Map as a caller would.</summary>
+/// <summary>What the tile map library does, driven on a Map as a caller would.</summary>
 public class TileMapTest : HostTest
 {
 	TileSet set;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The tile map example's jobs, played in its scene (TileScenes) from the title.</summary>
+/// <summary>What the tile map example does, played in its scene (TileScenes) from the title.</summary>
 public class TileExampleTests : HostTest
 {
 	Player player;
